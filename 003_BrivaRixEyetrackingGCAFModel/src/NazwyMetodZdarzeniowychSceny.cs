@@ -1,0 +1,16 @@
+using BrivaRix.Geometry;
+using QuariLix.Collections.Random;
+
+namespace BrivaRix.Eyetracking.GCAF.Model
+{
+	/// <summary>
+	/// Konfiguracja metod zdarzeniowych sceny
+	/// </summary>
+	public class NazwyMetodZdarzeniowychSceny
+	{
+		/// <summary>
+		/// Nazwa metody wywoływanej po załadowaniu sceny
+		/// </summary>
+		public string PoZmianieSceny { get; set; }
+	}
+}

@@ -1,0 +1,271 @@
+using System;
+using System.Xml.Serialization;
+using System.IO;
+using System.Linq;
+using System.Collections.Generic;
+using System.Text;
+using BrivaRix.Eyetracking.GCAF.Model;
+
+namespace BrivaRix.Eyetracking.GCAF.Model
+{
+    /// <summary>
+    /// Accumulates per-area statistics keyed by scene and area, and writes them as CSV, XML or a
+    /// text table. The export order follows the dictionary's enumeration of Values.
+    /// </summary>
+    public class StatystykiObszarów
+    {
+        Dictionary<string, StatystykaObszaru> statystyki = new Dictionary<string, StatystykaObszaru>();
+
+        /// <summary>
+        /// Called once per analysed eye sample. The counters only ever grow; nothing here resets or
+        /// removes an entry.
+        /// </summary>
+        public void Aktualizuj(string kodBadania, string nazwaSceny, string nazwaObszaru, RejestryZdarzeń.ZmianaPozycjiOka daneOka, AnalizaPozycjiOka.StanOka stanOka)
+        {
+            // The key is scene and area joined with "_". Scene "a_b" with area "c" and scene "a"
+            // with area "b_c" produce the same key and share one entry. The study code is not part
+            // of the key, so a second study with the same names adds to the first one's entry.
+            string klucz = nazwaSceny + "_" + nazwaObszaru;
+            StatystykaObszaru statystyka = null;
+
+            if (statystyki.ContainsKey(klucz))
+            {
+                statystyka = statystyki[klucz];
+            }
+            else
+            {
+                // Only the first call for a key stores the study code, and Impuls is copied from
+                // the area name. Later calls with a different study code do not change them.
+                statystyki.Add(klucz, new StatystykaObszaru { KodBadania = kodBadania, NazwaSceny = nazwaSceny, NazwaObszaru = nazwaObszaru, Impuls = nazwaObszaru, Temat = ""  });
+                statystyka = statystyki[klucz];
+                // The start time comes from the first sample seen for this key. The end time then
+                // advances by each state's duration, not by sample time, so gaps between samples
+                // are not counted.
+                statystyka.CzasPoczątkowy = daneOka.CzasOdRozpoczeciaMilisekundy;
+                statystyka.CzasKońcowy = statystyka.CzasPoczątkowy;
+            }
+
+            if (statystyka == null)
+                return;
+
+            switch (stanOka.TypStanu)
+            {
+                case AnalizaPozycjiOka.TypStanuOka.Fiksacja:
+                    statystyka.LiczbaFiksacji += 1;
+                    statystyka.CałkowityCzasTrwaniaFiksacji += stanOka.CzasTrwaniaMilisekundy;
+                    statystyka.MaksymalnyCzasTrwaniaFiksacji = stanOka.CzasTrwaniaMilisekundy > statystyka.MaksymalnyCzasTrwaniaFiksacji ? stanOka.CzasTrwaniaMilisekundy : statystyka.MaksymalnyCzasTrwaniaFiksacji;
+
+                    // Zero means "no minimum recorded yet", so the first fixation sets the minimum
+                    // directly. A later fixation of exactly 0 ms resets it, and the next fixation
+                    // then overwrites it.
+                    if (statystyka.MinimalnyCzasTrwaniaFiksacji != 0.0)
+                        statystyka.MinimalnyCzasTrwaniaFiksacji = (statystyka.MinimalnyCzasTrwaniaFiksacji) > stanOka.CzasTrwaniaMilisekundy ? stanOka.CzasTrwaniaMilisekundy : statystyka.MinimalnyCzasTrwaniaFiksacji;
+                    else
+                        statystyka.MinimalnyCzasTrwaniaFiksacji = stanOka.CzasTrwaniaMilisekundy;
+
+                    // Dispersion for one sample is |vx·dt| + |vy·dt|, the Manhattan distance moved
+                    // since the previous sample. For example, a velocity of (0.2, -0.1) over 10 ms
+                    // gives 2 + 1 = 3.
+                    double wartoscX = Math.Abs(daneOka.Prędkość.X * daneOka.CzasOdPoprzedniegoMilisekundy);
+                    double wartoscY = Math.Abs(daneOka.Prędkość.Y * daneOka.CzasOdPoprzedniegoMilisekundy);
+
+                    statystyka.CałkowiteRozproszenieFiksacji += wartoscX + wartoscY;
+                    statystyka.MaksymalneRozproszenieFiksacji = (statystyka.MaksymalneRozproszenieFiksacji) < wartoscX + wartoscY ? wartoscX + wartoscY : statystyka.MaksymalneRozproszenieFiksacji;
+
+                    // The same zero rule applies to the minimum dispersion. A fixation sample with
+                    // no movement (0 + 0) leaves the minimum at 0, so the next sample replaces it.
+                    if (statystyka.MinimalneRozproszenieFiksacji != 0.0)
+                        statystyka.MinimalneRozproszenieFiksacji = (statystyka.MinimalneRozproszenieFiksacji) > wartoscX + wartoscY ? wartoscX + wartoscY : statystyka.MinimalneRozproszenieFiksacji;
+                    else
+                        statystyka.MinimalneRozproszenieFiksacji = wartoscX + wartoscY;
+                    break;
+                case AnalizaPozycjiOka.TypStanuOka.Sakada:
+                    statystyka.LiczbaSakkad += 1;
+                    statystyka.CałkowityCzasTrwaniaSakkad += stanOka.CzasTrwaniaMilisekundy;
+                    statystyka.MaksymalnyCzasTrwaniaSakkad = stanOka.CzasTrwaniaMilisekundy > statystyka.MaksymalnyCzasTrwaniaSakkad ? stanOka.CzasTrwaniaMilisekundy : statystyka.MaksymalnyCzasTrwaniaSakkad;
+
+                    if (statystyka.MinimalnyCzasTrwaniaSakkad != 0.0)
+                        statystyka.MinimalnyCzasTrwaniaSakkad = (statystyka.MinimalnyCzasTrwaniaSakkad) > stanOka.CzasTrwaniaMilisekundy ? stanOka.CzasTrwaniaMilisekundy : statystyka.MinimalnyCzasTrwaniaSakkad;
+                    else
+                        statystyka.MinimalnyCzasTrwaniaSakkad = stanOka.CzasTrwaniaMilisekundy;
+
+                    // Speed totals, maximum and minimum are only updated for saccade states.
+                    statystyka.CałkowitaPrędkośćSakkad += daneOka.Szybkość;
+                    statystyka.MaksymalnaPrędkośćSakkady = (statystyka.MaksymalnaPrędkośćSakkady) < daneOka.Szybkość ? daneOka.Szybkość : statystyka.MaksymalnaPrędkośćSakkady;
+
+                    // The same zero rule applies to the minimum speed. A saccade sample with speed
+                    // 0 gets overwritten by the next saccade's speed.
+                    if (statystyka.MinimalnaPrędkośćSakkady != 0.0)
+                        statystyka.MinimalnaPrędkośćSakkady = (statystyka.MinimalnaPrędkośćSakkady) > daneOka.Szybkość ? daneOka.Szybkość : statystyka.MinimalnaPrędkośćSakkady;
+                    else
+                        statystyka.MinimalnaPrędkośćSakkady = daneOka.Szybkość;
+
+                    // Latency is the start of this saccade minus the end of the previous one in
+                    // the same area, both taken from TimeOfDay.Milliseconds, which is only the
+                    // 0–999 millisecond part of the clock time. For example, a start at
+                    // 12:00:01.050 and a previous end at 12:00:00.980 give 50 - 980 = -930. The
+                    // end value stays 0 until the first saccade in an area, so that one adds its
+                    // full millisecond part.
+                    statystyka.CałkowitaLatencjaSakkadyDlaWszystkichSakkad += (stanOka.CzasRozpoczęcia.TimeOfDay.Milliseconds - statystyka.CzasKońcaPoprzedniejSakkady);
+
+                    statystyka.CzasKońcaPoprzedniejSakkady = stanOka.CzasZakończenia.TimeOfDay.Milliseconds;
+
+                    break;
+                case AnalizaPozycjiOka.TypStanuOka.Mrugnięcie: //no blinks 
+                    break;
+                default:
+                    break;
+            }
+
+            // This runs for every state type, including blinks and unknown ones, so all states
+            // extend the end time even though only fixations and saccades update counters.
+            statystyka.CzasKońcowy += stanOka.CzasTrwaniaMilisekundy;
+        }
+
+        public bool ZapisDoCSV(string ścieżkaPliku)
+        {
+            List<string[]> głowaDaneKolumny = new List<string[]>();
+            // The header and each data row must keep the same number and order of fields. The
+            // column transpose below indexes every row by the header's length.
+            głowaDaneKolumny.Add(new string[] { "NazwaSceny", "NazwaObszaru", "Test", "Temat", "Impuls", "Czas początkowy", "Czas końcowy",
+            
+            /*Mrugnięcia nie występują jeśli nie znamy prędkość od razu traktujemy pozycję oka jako fiksację*/
+            "Liczba mrugnięć", "Częstotliwość mrugnięć", "Całkowity czas trwania mrugnięć", "Średni czas trwania mrugnięć", "Maksymalny czas mrugnięcia", "Minimalny czas mrugnięcia",
+            
+            /*Podstawowe istotne cechy jeśli chodzi o Fiksację*/
+                "Liczba fiksacji", "Częstotliwość fiksacji", "Całkowity czas trwania fiksacji", "Średni czas trwania fiksacji", "Maksymalny czas trwania fiksacji", "Minimalny czas trwania fiksacji", 
+            "Całkowite rozproszenie fiksacji", "Średnie rozproszenie fiksacji", "Maksymalne rozproszenie fiksacji", "Minimalne rozproszenie fiksacji",
+            
+            /*Podstawowe istotne cechy jeśli chodzi o Sakkady*/
+            "Liczba sakkad", "Częstotliwość sakkad", "Całkowity czas trwania sakkad", "Średni czas trwania sakkad", "Maksymalny czas trwania sakkad", "Minimalny czas trwania sakkad", 
+            "Całkowita amplituda sakkad", "Średnia amplituda sakkad", "Maksymalna amplituda sakkady", "Minimalna amplituda sakkady", "Całkowita prędkość sakkad", "Średnia prędkość sakkad", "Maksymalna prędkość sakkady", "Minimalna prędkość sakkady"
+            , "Średnia latenacja sakkad"});
+
+            foreach (var zmiennaD in statystyki.Values)
+            {
+                // Values use current-culture ToString. Where the decimal separator is a comma,
+                // fields stay apart because the separator is ";". A ";" inside a scene or area
+                // name is not escaped, though, and would shift the columns.
+                głowaDaneKolumny.Add(new string[] { zmiennaD.NazwaSceny.ToString(), zmiennaD.NazwaObszaru, zmiennaD.KodBadania, zmiennaD.Temat, zmiennaD.Impuls, zmiennaD.CzasPoczątkowy.ToString(), zmiennaD.CzasKońcowy.ToString(),
+                                  
+                    /*Mnigniecia*/
+                                  zmiennaD.LiczbaMrugnięć.ToString(),  zmiennaD.CzęstotliwośćMrugnięć.ToString(),  zmiennaD.CałkowityCzasTrwaniaMrugnięć.ToString(), zmiennaD.ŚredniCzasTrwaniaMrugnięć.ToString(), zmiennaD.MaksymalnyCzasMrugnięcia.ToString(), zmiennaD.MinimalnyCzasMrugnięcia.ToString(),
+                    /*Fiksacje*/
+                                  zmiennaD.LiczbaFiksacji.ToString(),  zmiennaD.CzęstotliwośćFiksacji.ToString(),  zmiennaD.CałkowityCzasTrwaniaFiksacji.ToString(), zmiennaD.ŚredniCzasTrwaniaFiksacji.ToString(), zmiennaD.MaksymalnyCzasTrwaniaFiksacji.ToString(),
+                                  zmiennaD.MinimalnyCzasTrwaniaFiksacji.ToString(),  zmiennaD.CałkowiteRozproszenieFiksacji.ToString(), zmiennaD.ŚrednieRozproszenieFiksacji.ToString(),  zmiennaD.MaksymalneRozproszenieFiksacji.ToString(),zmiennaD.MinimalneRozproszenieFiksacji.ToString(),
+                    /*Sakkady*/
+                                  zmiennaD.LiczbaSakkad.ToString(),  zmiennaD.CzęstotliwośćSakkad.ToString(), zmiennaD.CałkowityCzasTrwaniaSakkad.ToString(), zmiennaD.ŚredniCzasTrwaniaSakkad.ToString(), zmiennaD.MaksymalnyCzasTrwaniaSakkad.ToString(), zmiennaD.MinimalnyCzasTrwaniaSakkad.ToString(),
+                                  zmiennaD.CałkowitaAmplitudaSakkad.ToString(),  zmiennaD.ŚredniaAmplitudaSakkad.ToString(), zmiennaD.MaksymalnaAmplitudaSakkady.ToString(), zmiennaD.MinimalnaAmplitudaSakkady.ToString(), zmiennaD.CałkowitaPrędkośćSakkad.ToString(),
+                                  zmiennaD.ŚredniaPrędkośćSakkad.ToString(),  zmiennaD.MaksymalnaPrędkośćSakkady.ToString(), zmiennaD.MinimalnaPrędkośćSakkady.ToString(), zmiennaD.ŚredniaLatencjaSakkad.ToString() });
+            }
+
+            List<string[]> wszystkieKolumny = new List<string[]>();
+
+            // This builds column-major copies of the table, but only the row-major list is written
+            // to the file.
+            for (int i = 0; i < głowaDaneKolumny[0].Length; ++i)
+            {
+                List<string> temp = new List<string>();
+                for (int j = 0; j < głowaDaneKolumny.Count; j++)
+                    temp.Add(głowaDaneKolumny[j][i]);
+                wszystkieKolumny.Add(temp.ToArray());
+            }
+
+            List<string> cos = new List<string>();
+            foreach (string[] com in głowaDaneKolumny)
+                cos.Add(string.Join(";", com));
+
+            try
+            {
+                // Any I/O failure is swallowed and reported only as false. A previous file at the
+                // path is overwritten.
+                System.IO.File.WriteAllLines(ścieżkaPliku, cos.ToArray(), Encoding.UTF8);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+
+        }
+
+        public bool ZapisDoXML(string ścieżkaPliku)
+        {
+            // This serializes a snapshot array of all entries. An empty dictionary produces an
+            // empty array element rather than an error.
+            XmlSerializer serializer = new XmlSerializer(typeof(StatystykaObszaru[]));
+            try
+            {
+                // StreamWriter with only a path writes UTF-8 and overwrites an existing file. The
+                // using block closes it before true is returned.
+                using (StreamWriter output = new StreamWriter(ścieżkaPliku))
+                {
+                    serializer.Serialize(output, statystyki.Values.ToArray());
+                }
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        private string doubleToString(double wartość)
+        {
+            // The value is rounded to two decimals in the current culture, so the text output uses
+            // the local decimal separator.
+            return wartość.ToString("F2");
+        }
+
+        public bool ZapisDoTXT(string ścieżkaPliku)
+        {
+            List<string[]> głowaDaneKolumny = new List<string[]>();
+            głowaDaneKolumny.Add(new string[] { "NazwaSceny", "NazwaObszaru", "Test", "Temat", "Impuls", "Czas początkowy [ms]", "Czas końcowy [ms]",
+            
+            /*Mrugnięcia nie występują jeśli nie znamy prędkość od razu traktujemy pozycję oka jako fiksację*/
+            "Liczba mrugnięć [count]", "Częstotliwość mrugnięć [count/s]", "Całkowity czas trwania mrugnięć [ms]", "Średni czas trwania mrugnięć [ms]", "Maksymalny czas mrugnięcia [ms]", "Minimalny czas mrugnięcia [ms]",
+            
+            /*Podstawowe istotne cechy jeśli chodzi o Fiksację*/
+                "Liczba fiksacji [count]", "Częstotliwość fiksacji [count/s]", "Całkowity czas trwania fiksacji [ms]", "Średni czas trwania fiksacji [ms]", "Maksymalny czas trwania fiksacji [ms]", "Minimalny czas trwania fiksacji [ms]", 
+            "Całkowite rozproszenie fiksacji [px]", "Średnie rozproszenie fiksacji [px]", "Maksymalne rozproszenie fiksacji [px]", "Minimalne rozproszenie fiksacji [px]",
+            
+            /*Podstawowe istotne cechy jeśli chodzi o Sakkady*/
+                "Liczba sakkad [count]", "Częstotliwość sakkad [count/s]", "Całkowity czas trwania sakkad [ms]", "Średni czas trwania sakkad [ms]", "Maksymalny czas trwania sakkad [ms]", "Minimalny czas trwania sakkad [ms]", 
+            "Całkowita amplituda sakkad [°]", "Średnia amplituda sakkad [°]", "Maksymalna amplituda sakkady [°]", "Minimalna amplituda sakkady [°]", "Całkowita prędkość sakkad [°/s]", "Średnia prędkość sakkad [°/s]", "Maksymalna prędkość sakkady [°/s]", "Minimalna prędkość sakkady [°/s]"
+            , "Średnia latenacja sakkad [ms]"});
+
+            foreach (var zmiennaD in statystyki.Values)
+            {
+                // Counts are written as integers and every other value goes through two-decimal
+                // formatting.
+                głowaDaneKolumny.Add(new string[] { zmiennaD.NazwaSceny, zmiennaD.NazwaObszaru, zmiennaD.KodBadania, zmiennaD.Temat, zmiennaD.Impuls, doubleToString(zmiennaD.CzasPoczątkowy), doubleToString(zmiennaD.CzasKońcowy),
+                                  
+                    /*Mnigniecia*/
+                                  zmiennaD.LiczbaMrugnięć.ToString(), doubleToString(zmiennaD.CzęstotliwośćMrugnięć), doubleToString(zmiennaD.CałkowityCzasTrwaniaMrugnięć),doubleToString(zmiennaD.ŚredniCzasTrwaniaMrugnięć),doubleToString(zmiennaD.MaksymalnyCzasMrugnięcia),doubleToString(zmiennaD.MinimalnyCzasMrugnięcia),
+                    /*Fiksacje*/
+                                  zmiennaD.LiczbaFiksacji.ToString(), doubleToString(zmiennaD.CzęstotliwośćFiksacji),doubleToString(zmiennaD.CałkowityCzasTrwaniaFiksacji), doubleToString(zmiennaD.ŚredniCzasTrwaniaFiksacji),doubleToString(zmiennaD.MaksymalnyCzasTrwaniaFiksacji),
+                                  doubleToString(zmiennaD.MinimalnyCzasTrwaniaFiksacji), doubleToString(zmiennaD.CałkowiteRozproszenieFiksacji),doubleToString(zmiennaD.ŚrednieRozproszenieFiksacji), doubleToString(zmiennaD.MaksymalneRozproszenieFiksacji), doubleToString(zmiennaD.MinimalneRozproszenieFiksacji),
+                    /*Sakkady*/
+                                  zmiennaD.LiczbaSakkad.ToString(),doubleToString(zmiennaD.CzęstotliwośćSakkad), doubleToString(zmiennaD.CałkowityCzasTrwaniaSakkad),doubleToString(zmiennaD.ŚredniCzasTrwaniaSakkad),doubleToString(zmiennaD.MaksymalnyCzasTrwaniaSakkad),doubleToString(zmiennaD.MinimalnyCzasTrwaniaSakkad),
+                                  doubleToString(zmiennaD.CałkowitaAmplitudaSakkad),doubleToString(zmiennaD.ŚredniaAmplitudaSakkad),doubleToString(zmiennaD.MaksymalnaAmplitudaSakkady),doubleToString(zmiennaD.MinimalnaAmplitudaSakkady),doubleToString(zmiennaD.CałkowitaPrędkośćSakkad),
+                                  doubleToString(zmiennaD.ŚredniaPrędkośćSakkad),doubleToString(zmiennaD.MaksymalnaPrędkośćSakkady),doubleToString(zmiennaD.MinimalnaPrędkośćSakkady),doubleToString(zmiennaD.ŚredniaLatencjaSakkad)
+                              });
+            }
+
+            List<string> cos = new List<string>();
+            foreach (string[] com in głowaDaneKolumny)
+                cos.Add(string.Join("\t\t", com));
+
+            try
+            {
+                System.IO.File.WriteAllLines(ścieżkaPliku, cos.ToArray(), Encoding.UTF8);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+
+        }
+    }
+}

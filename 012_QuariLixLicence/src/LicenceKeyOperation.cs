@@ -1,0 +1,8 @@
+namespace QuariLix.Licence
+{
+    public enum LicenceKeyOperation {
+        Create,
+        Release,
+        NotApplicable
+    }
+}
