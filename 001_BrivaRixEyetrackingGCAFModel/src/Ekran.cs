@@ -5,7 +5,6 @@ namespace BrivaRix.Eyetracking.GCAF.Model
     using System.Collections.Generic;
     using Geometry = BrivaRix.Geometry;
     using BrivaRix.Eyetracking.GCAF.Multimedia;
-    using BrivaRix.Eyetracking.GCAF.Model.RejestryZdarzen;
     using BrivaRix.Eyetracking.GCAF.Model.ZdarzeniaZewnetrzne;
     using QuariLix.Collections;
 
@@ -197,7 +196,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
                         // while it is playing, so a finished or stopped sound is left alone.
                         d.OdtwarzajDźwięk(o);
                     }
-                    else if (d.StanOdtwarzaniaDźwięku == StanOdtwarzaniaDźwięku.Odtwarzanie)
+                    else if (d.StanOdtwarzaniaDźwięku == StanOdtwarzaniaDźwięku.Odtwarzany)
                     {
                         d.ZatrzymajDźwięk(false);
                     }
@@ -225,7 +224,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 
                 // Entering Zakończony never changes the sound. The sound is also left alone when
                 // the old and new states name the same one, so it is not restarted.
-                if (nowyStan != StanObszaru.Zakończony && obszar.NazwaDźwiękuWStanie(poprzedniStan) != obszar.NazwaDźwiękuWStanie(nowyStan))
+                if (nowyStan != StanObszaru.PrzedłużonaAkcjaPoReakcji && obszar.NazwaDźwiękuWStanie(poprzedniStan) != obszar.NazwaDźwiękuWStanie(nowyStan))
                 {
                     // stary dźwięk
                     string nazwaStarego = obszar.NazwaDźwiękuWStanie(poprzedniStan);
@@ -267,7 +266,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
                 {                    
                     // Nothing is enabled on entry to Zakończony, while the disable list below
                     // still runs in that state.
-                    if (nazwaObszaruWłączanego == null || nowyStan == StanObszaru.Zakończony) continue;
+                    if (nazwaObszaruWłączanego == null || nowyStan == StanObszaru.PrzedłużonaAkcjaPoReakcji) continue;
                     if (!BieżącaScena.Obszary.ContainsKey(nazwaObszaruWłączanego)) throw new GCAFException("Obszar '" + nazwaObszaruWłączanego + "' wskazany do włączenia w obszarze '" + obszar.NazwaObszaru + "' nie istnieje w scenie o nazwie '" + BieżącaScena.Nazwa + "'");
                     BieżącaScena.Obszary[nazwaObszaruWłączanego].Włączony = true;
                 }
@@ -292,8 +291,8 @@ namespace BrivaRix.Eyetracking.GCAF.Model
                 // Deferred lists are released on every transition except WTrakcieReakcji to
                 // Zakończony. For example, Aktywny to WTrakcieReakcji enables what the area queued
                 // while it was Aktywny.
-                if (poprzedniStan == StanObszaru.Normalny || poprzedniStan == StanObszaru.Aktywny 
-                    || (poprzedniStan == StanObszaru.WTrakcieReakcji && nowyStan != StanObszaru.Zakończony) || poprzedniStan == StanObszaru.Zakończony)
+                if (poprzedniStan == StanObszaru.Nieaktywny || poprzedniStan == StanObszaru.Aktywny 
+                    || (poprzedniStan == StanObszaru.Reakcja && nowyStan != StanObszaru.PrzedłużonaAkcjaPoReakcji) || poprzedniStan == StanObszaru.PrzedłużonaAkcjaPoReakcji)
                 {
                     string[] zwlekaneNazwyObszarówWłączonych = nazwyObszarówWłączanychPoZakończeniuBieżącegoStanu.GetValues(obszar.Nazwa);                    
                     foreach (string zwlekanaNazwaObszaruWłączonego in zwlekaneNazwyObszarówWłączonych)
@@ -331,8 +330,8 @@ namespace BrivaRix.Eyetracking.GCAF.Model
             if (nazwyObszarówWyłączanychPoZakończeniuBieżącegoStanu.ContainsKey(obszar.Nazwa))
             {
                 // Same release rule as for the deferred enable list.
-                if (poprzedniStan == StanObszaru.Normalny || poprzedniStan == StanObszaru.Aktywny 
-                    || (poprzedniStan == StanObszaru.WTrakcieReakcji && nowyStan != StanObszaru.Zakończony) || poprzedniStan == StanObszaru.Zakończony)
+                if (poprzedniStan == StanObszaru.Nieaktywny || poprzedniStan == StanObszaru.Aktywny 
+                    || (poprzedniStan == StanObszaru.Reakcja && nowyStan != StanObszaru.PrzedłużonaAkcjaPoReakcji) || poprzedniStan == StanObszaru.PrzedłużonaAkcjaPoReakcji)
                 {
                     string[] zwlekaneNazwyObszarówWyłączonych = nazwyObszarówWyłączanychPoZakończeniuBieżącegoStanu.GetValues(obszar.Nazwa);
                     foreach (string zwlekanaNazwaObszaruWyłączonego in zwlekaneNazwyObszarówWyłączonych)
@@ -361,14 +360,14 @@ namespace BrivaRix.Eyetracking.GCAF.Model
             }
 
             // reset obszaru w bieżącym stanie
-            if (obszar.OpisBieżącegoStanu.TypAkcji == TypAkcji.Resetuj)
+            if (obszar.OpisBieżącegoStanu.TypAkcji == TypAkcji.ResetujObszar)
             {
                 // Resets the area itself, using the current time in ticks.
                 obszar.Resetuj(DateTime.Now.Ticks);
             }
 
             // właczanie obszarów zrotowanych (RotacjaObszarów)
-            if (obszar.OpisBieżącegoStanu.TypAkcji == TypAkcji.RotujObszary)
+            if (obszar.OpisBieżącegoStanu.TypAkcji == TypAkcji.ResetujScenę)
             {
                 // Rotation is done by resetting every area of the current scene.
                 BieżącaScena.ResetujObszary();
@@ -376,7 +375,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 
             // opcjonalna zmiana sceny po rozpoczęciu reakcji
 
-            if (nowyStan == StanObszaru.WTrakcieReakcji && poprzedniStan == StanObszaru.Aktywny && obszar.OpisBieżącegoStanu.TypAkcji == TypAkcji.ZmieńScenę && !obszar.OdłóżPrzejścieDoScenyDoZakończeniaReakcji)
+            if (nowyStan == StanObszaru.Reakcja && poprzedniStan == StanObszaru.Aktywny && obszar.OpisBieżącegoStanu.TypAkcji == TypAkcji.PrzejścieDoSceny && !obszar.OdłóżPrzejścieDoScenyDoZakończeniaReakcji)
             {
                 obszar.Deaktywuj();
                 ZmieńBieżącąScenę(obszar.NazwaDocelowejSceny);
@@ -384,8 +383,8 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 
             // A deferred scene change waits until the reaction ends and the area returns to
             // Normalny. This check reads TypReakcji, not the current state's TypAkcji.
-            if (nowyStan == StanObszaru.Normalny && poprzedniStan == StanObszaru.WTrakcieReakcji 
-                && obszar.TypReakcji == TypAkcji.ZmieńScenę 
+            if (nowyStan == StanObszaru.Nieaktywny && poprzedniStan == StanObszaru.Reakcja 
+                && obszar.TypReakcji == TypAkcji.PrzejścieDoSceny 
                 && obszar.OdłóżPrzejścieDoScenyDoZakończeniaReakcji)
             {                    
                 obszar.Deaktywuj();
@@ -403,22 +402,22 @@ namespace BrivaRix.Eyetracking.GCAF.Model
             // More than one hook can fire for a single transition. For example, WTrakcieReakcji to
             // Normalny fires PoZakończeniuReakcji, then PoPowrocieDoStanuNormalnego, then
             // PoZmianieStanu.
-            if (poprzedniStan == StanObszaru.Normalny && nowyStan == StanObszaru.Aktywny && mms.PoAktywacji != null)
+            if (poprzedniStan == StanObszaru.Nieaktywny && nowyStan == StanObszaru.Aktywny && mms.PoAktywacji != null)
             {
                 zdarzeniaZewnętrzne.UruchomMetodęZdarzeniowąObszaru(mms.PoAktywacji, zmianaObszaru);
             }
 
-            if (poprzedniStan == StanObszaru.Aktywny && nowyStan == StanObszaru.WTrakcieReakcji && mms.PoRozpoczęciuReakcji != null)
+            if (poprzedniStan == StanObszaru.Aktywny && nowyStan == StanObszaru.Reakcja && mms.PoRozpoczęciuReakcji != null)
             {  
                 zdarzeniaZewnętrzne.UruchomMetodęZdarzeniowąObszaru(mms.PoRozpoczęciuReakcji, zmianaObszaru);
             }
 
-            if ((poprzedniStan == StanObszaru.WTrakcieReakcji || poprzedniStan == StanObszaru.Zakończony) && nowyStan == StanObszaru.Normalny && mms.PoZakończeniuReakcji != null)
+            if ((poprzedniStan == StanObszaru.Reakcja || poprzedniStan == StanObszaru.PrzedłużonaAkcjaPoReakcji) && nowyStan == StanObszaru.Nieaktywny && mms.PoZakończeniuReakcji != null)
             {  
                 zdarzeniaZewnętrzne.UruchomMetodęZdarzeniowąObszaru(mms.PoZakończeniuReakcji, zmianaObszaru);
             }
 
-            if (poprzedniStan != StanObszaru.Normalny && nowyStan == StanObszaru.Normalny && mms.PoPowrocieDoStanuNormalnego != null)
+            if (poprzedniStan != StanObszaru.Nieaktywny && nowyStan == StanObszaru.Nieaktywny && mms.PoPowrocieDoStanuNormalnego != null)
             {   
                 zdarzeniaZewnętrzne.UruchomMetodęZdarzeniowąObszaru(mms.PoPowrocieDoStanuNormalnego, zmianaObszaru);
             }

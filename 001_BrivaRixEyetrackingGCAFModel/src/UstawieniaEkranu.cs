@@ -1,7 +1,5 @@
 namespace BrivaRix.Eyetracking.GCAF.Model
 {
-    using GIML = BrivaRix.Eyetracking.GCAF.Model.GIML;
-
     /// <summary>Ogólne ustawienia jednego ekranu badania.</summary>
     public struct UstawieniaEkranu
     {

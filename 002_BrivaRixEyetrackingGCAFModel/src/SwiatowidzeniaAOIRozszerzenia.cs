@@ -134,6 +134,26 @@ namespace BrivaRix.Eyetracking.GCAF.Model
         public bool FontGdiVerticalFont { get; set; }
     }
 
+    public class PointClass
+    {
+        public int X { get; set; }
+
+        public int Y { get; set; }
+
+        /// <summary>
+        /// XmlSerializer needs a parameterless constructor.
+        /// </summary>
+        public PointClass()
+        {
+        }
+
+        public PointClass(int x, int y)
+        {
+            X = x;
+            Y = y;
+        }
+    }
+
     [System.Serializable]
     public class KeyFrameClass
     {

@@ -1,5 +1,4 @@
 using BrivaRix.Geometry;
-using QuariLix.Collections.Random;
 
 namespace BrivaRix.Eyetracking.GCAF.Model
 {

@@ -1,7 +1,6 @@
 using System;
 
 using BrivaRix.Geometry;
-using QuariLix.Collections.Random;
 
 
 namespace BrivaRix.Eyetracking.GCAF.Model
@@ -203,13 +202,13 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 		public string NazwaDźwiękuWStanie(StanObszaru stan)
 		{
 			if (stan == StanObszaru.PrzedłużonaAkcjaPoReakcji && this
-                .reakcja.NazwaRysunku!=null&& !this.reakcja.NazwaDźwięku.CzyPusty)
+                .reakcja.NazwaDźwięku!=null&& !this.reakcja.NazwaDźwięku.CzyPusty)
 				return this.reakcja.NazwaDźwięku;
 			if (stan == StanObszaru.Reakcja && this
-                .reakcja.NazwaRysunku!=null&& !this.reakcja.NazwaDźwięku.CzyPusty)
+                .reakcja.NazwaDźwięku!=null&& !this.reakcja.NazwaDźwięku.CzyPusty)
 				return this.reakcja.NazwaDźwięku;
 			if (stan == StanObszaru.Aktywny && this
-                .aktywacja.NazwaRysunku!=null&& !this.aktywacja.NazwaDźwięku.CzyPusty)
+                .aktywacja.NazwaDźwięku!=null&& !this.aktywacja.NazwaDźwięku.CzyPusty)
 				return this.aktywacja.NazwaDźwięku;
 			return this.nieaktywny.NazwaDźwięku;
 		}
@@ -373,7 +372,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 		/// Konstruktor kopiujący
 		/// </summary>
 		/// <param name="obszarWzorcowy">obszar wzorcowy</param>
-		public Obszar(string nazwaObszaru, Obszar obszarWzorcowy) : base(nazwaObszaru, obszarWzorcowy.Kształt, obszarWzorcowy.parametry, obszarWzorcowy.opóźnienieWłączeniaTicks, obszarWzorcowy.opóźnienieZaprogramowanegoWyłączeniaTicks)
+		public Obszar(string nazwaObszaru, Obszar obszarWzorcowy) : base(nazwaObszaru, obszarWzorcowy.Kształt, obszarWzorcowy.parametry, Stałe.Ticks2Milisekundy(obszarWzorcowy.opóźnienieWłączeniaTicks), Stałe.Ticks2Milisekundy(obszarWzorcowy.opóźnienieZaprogramowanegoWyłączeniaTicks))
 		{
 			// The state descriptions are cloned, so activating the copy does not change the
 			// template's flags.

@@ -7,8 +7,6 @@ using QuariLix.Collections;
 using System.IO;
 using BrivaRix.Core;
 using BrivaRix.Eyetracking.GCAF.Model.ZdarzeniaZewnetrzne;
-using BrivaRix.Eyetracking.GCAF.Model.Elements;
-using BrivaRix.Eyetracking.GCAF.Multimedia.Core;
 using BrivaRix.Eyetracking.GCAF.Multimedia;
 using BrivaRix.Eyetracking.GCAF.Model;
 using BrivaRix.Geometry;
@@ -44,7 +42,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
         {
             string nazwaAtrybutuJęzyka = RozpoznajNazwęAtrybutuJęzyka(rootElement, domyślnyKodJęzyka);
 
-            string locale = rootElement.AttributeValueOrDefault(nazwaAtrybutuJęzyka, GIMLTags.DomyślneNazwyAtrybutówJęzyka[domyślnyKodJęzyka]);
+            string locale = rootElement.AttributeValueOrDefault(nazwaAtrybutuJęzyka, nazwaAtrybutuJęzyka);
             
             return GIMLTags.RozpoznajKodJęzyka(locale, domyślnyKodJęzyka);
         }
@@ -239,18 +237,18 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
             switch (nazwaTypuLosowania)
             {
                 case "kolejno":
-                    return DrawingType.InOrder;
+                    return DrawingType.Sequentualy;
 
                 case "losowe":
                 case "losowezezwracaniem":
-                    return DrawingType.RandomWithReplacement;
+                    return DrawingType.DrawingWithReturns;
 
                 case "losowebezpowtórzeń":
                 case "losowebezzwracania":
-                    return DrawingType.RandomImmediatelyWithoutReplacement;
+                    return DrawingType.DrawingWithNoReturns;
 
                 case "wartośćowskazanymindeksie":
-                    return DrawingType.ValueAtSpecifiedIndex;
+                    return DrawingType.SelectedValue;
             }
 
             throw new GCAFException("Nierozpoznana nazwa typu losowania");
@@ -363,10 +361,10 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
                     return TypAkcji.Przesunięcie;
 
                 case "resetujobszar":
-                    return TypAkcji.ResetObszaru;
+                    return TypAkcji.ResetujObszar;
 
                 case "resetujscenę":
-                    return TypAkcji.ResetScenyBezZmiany;
+                    return TypAkcji.ResetujScenę;
             }
 
             throw new GCAFException("Nierozpoznana nazwa reakcji");
@@ -382,19 +380,19 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
                     return TypAnimacji.Brak;
 
                 case "powiększanie":
-                    return TypAnimacji.PowiększanieZmniejszanie;
+                    return TypAnimacji.Powiększanie;
 
                 case "obrotywlewo":
-                    return TypAnimacji.ObrotWLewo;
+                    return TypAnimacji.ObrotyWLewo;
 
                 case "obrotywprawo":
-                    return TypAnimacji.ObrotWPrawo;
+                    return TypAnimacji.ObrotyWPrawo;
 
                 case "kołysaniewpoziomie":
                     return TypAnimacji.KołysanieWPoziomie;
 
                 case "kołysaniewpionie":
-                    return TypAnimacji.KołysanieWPionie;
+                    return TypAnimacji.KołyskanieWPionie;
             }
 
             throw new GCAFException("Nierozpoznana nazwa animacji");

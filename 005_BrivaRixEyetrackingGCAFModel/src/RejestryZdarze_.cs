@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using System.Linq;
 using BrivaRix.Eyetracking;
 using BrivaRix.Geometry;
-using BrivaRix.Eyetracking.GCAF.Core;
 using System.Runtime.CompilerServices;
 
 namespace BrivaRix.Eyetracking.GCAF.Model

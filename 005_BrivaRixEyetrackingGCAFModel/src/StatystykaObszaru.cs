@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using BrivaRix.Eyetracking.GCAF.Core;
 using System.Runtime.CompilerServices;
 
 namespace BrivaRix.Eyetracking.GCAF.Model

@@ -1,10 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
-using BrivaRix.Eyetracking.GCAF.Core;
 using BrivaRix.Geometry;
-using BrivaRix.Eyetracking.GCAF.Model.Elements;
-using BrivaRix.Eyetracking.GCAF.Model.RejestryZdarzen;
 
 namespace BrivaRix.Eyetracking.GCAF.Model.ZdarzeniaZewnetrzne
 {
