@@ -587,7 +587,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
 
             Kształt kształt;
             string strAtbr = NA("kształt");
-            string locale = elementObszaru.AttributeValueOrDefault(strAtbr, "prostokąt");
+            string locale = elementObszaru.AttributeValueOrDefault(strAtbr, NW("prostokąt"));
             string wartośćAtrybutu = GIMLTags.WartośćNaPolski(locale, kodJęzyka);
 
             switch (wartośćAtrybutu)
