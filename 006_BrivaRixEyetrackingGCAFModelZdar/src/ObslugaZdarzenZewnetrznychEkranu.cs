@@ -104,7 +104,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model.ZdarzeniaZewnetrzne
                     typKlasy = dll.GetType(nazwaKlasy, true, true);
                     if (typKlasy != null) //instance the type
                     {
-                        instancjaKlasy = dll.CreateInstance(nazwaKlasy, false);
+                        instancjaKlasy = dll.CreateInstance(nazwaKlasy, true);
                     }
                 }
             }
@@ -141,10 +141,11 @@ namespace BrivaRix.Eyetracking.GCAF.Model.ZdarzeniaZewnetrzne
             MethodInfo methInfo;
             try
             {
-                // GetMethod(string) sees only public methods, and it throws if the name is
-                // overloaded. A handler must therefore be a single public method taking (object,
-                // EventArgs-compatible) parameters.
-                methInfo = typKlasy.GetMethod(nazwaMetody);
+                // Only public methods are seen, and the name is matched regardless of case, since
+                // the parser lowercases the GIML file; an overloaded name throws. A handler must
+                // therefore be a single public method taking (object, EventArgs-compatible)
+                // parameters.
+                methInfo = typKlasy.GetMethod(nazwaMetody, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.IgnoreCase);
                 if (methInfo == null) // method might be private
                 {
                     // This exception is caught by the handler below, so callers get it re-wrapped

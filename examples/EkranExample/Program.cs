@@ -38,7 +38,6 @@ namespace EkranExample
             ekran.ZmianaStanuObszaru += (obszar, poprzedni, nowy) => Console.WriteLine("  area " + obszar.Nazwa + ": " + poprzedni + " -> " + nowy);
             Console.WriteLine("start in scene " + ekran.BieżącaScena.Nazwa);
 
-            string scenaStartowa = ekran.BieżącaScena.Nazwa;
             Point środek = ekran.BieżącaScena.Obszary["przycisk"].Kształt.Środek;
             Console.WriteLine("looking at 'przycisk' for 800 ms");
             Patrz(środek, 800);
@@ -58,14 +57,18 @@ namespace EkranExample
             ekran.ZamykanieEkranu();
             string rdzeń = Path.Combine(katalogWyników, Path.GetFileNameWithoutExtension(plik));
             Console.WriteLine("event log: " + rejestr.ZapiszDoPliku(rdzeń + "_zdarzenia.txt", RejestryZdarzeń.FormatZapisuZdarzeń.Zwykły));
+            foreach (RejestryZdarzeń.FormatZapisuStatystyk format in Enum.GetValues(typeof(RejestryZdarzeń.FormatZapisuStatystyk)))
+                Console.WriteLine("statistics " + format + ": " + rejestr.ZapiszStatystykiDoPliku(rdzeń + "_statystyki", format));
+            Console.WriteLine("AOI of scene " + ekran.BieżącaScena.Nazwa + ": " + ekran.BieżącaScena.ZapiszAoiDoPlikuXml(rdzeń + "_AOI_" + ekran.BieżącaScena.Nazwa + ".xml"));
         }
 
-        /// <summary>Holds the gaze near a point, with a small jitter, for the given time.</summary>
+        /// <summary>Holds the gaze near a point for the given time: a small jitter (fixations) and, every tenth sample, a jump of 40 px (a saccade).</summary>
         static void Patrz(Point punkt, int milisekundy)
         {
             for (int t = 0; t < milisekundy; t += ekran.Ustawienia.OkresPróbkowaniaMs)
             {
-                ekran.PołożenieWirtualnegoKursora = new Point(punkt.X + t / 20 % 3, punkt.Y);
+                int próbka = t / ekran.Ustawienia.OkresPróbkowaniaMs;
+                ekran.PołożenieWirtualnegoKursora = new Point(punkt.X + (próbka % 10 == 9 ? 40 : próbka % 3), punkt.Y);
                 ekran.AktualizujEkran();
                 Thread.Sleep(ekran.Ustawienia.OkresPróbkowaniaMs);
             }

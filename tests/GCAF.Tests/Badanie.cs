@@ -15,13 +15,13 @@ namespace GCAF.Tests
         public readonly List<string> Zdarzenia = new List<string>();
 
         public Badanie(string sceny, string zasoby = "", string atrybutySceny = "", decimal czasOdAktywacjiDoReakcjiMs = 100,
-            bool dźwięk = false, string katalog = null, RejestryZdarzeń rejestr = null)
+            bool dźwięk = false, string katalog = null, RejestryZdarzeń rejestr = null, string atrybutyUstawień = "")
         {
             var ustawienia = new UstawieniaEkranu
             {
                 KodBadania = "test",
                 NazwaEkranu = "ekran",
-                NazwaPlikuXml = Pliki.Giml(zasoby, sceny, atrybutySceny, katalog),
+                NazwaPlikuXml = Pliki.Giml(zasoby, sceny, atrybutySceny, katalog, atrybutyUstawień),
                 DomyślnyJęzykGiml = KodJęzyka.Pl,
                 OkresPróbkowaniaMs = 10,
                 CzasOdAktywacjiDoReakcjiMs = czasOdAktywacjiDoReakcjiMs,
