@@ -193,6 +193,37 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
         }
 
         /// <summary>
+        /// Tłumaczy nazwy znaczników XML z podanego języka na polski; nieznana nazwa zgłasza wyjątek.
+        /// </summary>
+        public static string NazwaZnacznikaNaPolski(string nazwa, KodJęzyka kodJęzyka)
+        {
+            // The Polish result is looked up again, since NazwaNaPolski passes Polish names through unchecked.
+            try
+            {
+                return Nazwa(NazwaNaPolski(nazwa, kodJęzyka, listaNazwZnaczników), KodJęzyka.Pl, listaNazwZnaczników);
+            }
+            catch (Exception ex)
+            {
+                throw new GCAFException("Nierozpoznany klucz znacznika: '" + nazwa + "'", ex);
+            }
+        }
+
+        /// <summary>
+        /// Tłumaczy nazwy atrybutów XML z podanego języka na polski; nieznana nazwa zgłasza wyjątek.
+        /// </summary>
+        public static string NazwaAtrybutuNaPolski(string nazwa, KodJęzyka kodJęzyka)
+        {
+            try
+            {
+                return Nazwa(NazwaNaPolski(nazwa, kodJęzyka, listaNazwAtrybutów), KodJęzyka.Pl, listaNazwAtrybutów);
+            }
+            catch (Exception ex)
+            {
+                throw new GCAFException("Nierozpoznany klucz atrybutu: '" + nazwa + "'", ex);
+            }
+        }
+
+        /// <summary>
         /// Tłumaczy ywartości znaczników XML (wszystkich oprócz listy) na żądany język.
         /// </summary>
         public static string Wartość(string wartość, KodJęzyka kodJęzyka)
@@ -214,8 +245,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
         /// </summary>
         public static string WartośćNaPolski(string wartość, KodJęzyka kodJęzyka)
         {
-            // Reverse direction for values only. No reverse lookup is offered for tag or attribute
-            // names in this class.
+            // Reverse direction for values; the tag and attribute names have theirs above.
             try
             {
                 return NazwaNaPolski(wartość, kodJęzyka, listaWartości);

@@ -134,7 +134,7 @@ namespace BrivaRix.Eyetracking.GCAF
          Sceny sceny = GIMLParser.WczytajScenyZPlikuKonfiguracyjego(ścieżkaPlikuGIML, domyślnyKodJęzykaGiml);
          StringBuilder raport = new StringBuilder();
          raport.Append("Raport z zapisu AOI do plików:\n");
-         foreach (var para in sceny)
+         foreach (System.Collections.Generic.KeyValuePair<string, Scena> para in sceny)
          {
             string nazwaScenyDlaPliku = para.Key;
             Scena scena = para.Value;

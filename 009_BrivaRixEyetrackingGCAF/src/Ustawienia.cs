@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using QuariLix.Settings;
 
 namespace BrivaRix.Eyetracking.GCAF
 {
