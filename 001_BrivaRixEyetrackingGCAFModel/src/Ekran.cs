@@ -222,7 +222,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
             {
                 if (!Dźwięki.ContainsKey(obszar.NazwaDźwięku)) throw new GCAFException("Nie ma dźwięku o nazwie '" + obszar.NazwaDźwięku + "'");
 
-                // Entering Zakończony never changes the sound. The sound is also left alone when
+                // Entering PrzedłużonaAkcjaPoReakcji never changes the sound. The sound is also left alone when
                 // the old and new states name the same one, so it is not restarted.
                 if (nowyStan != StanObszaru.PrzedłużonaAkcjaPoReakcji && obszar.NazwaDźwiękuWStanie(poprzedniStan) != obszar.NazwaDźwiękuWStanie(nowyStan))
                 {
@@ -264,7 +264,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
             {
                 foreach (string nazwaObszaruWłączanego in obszar.OpisBieżącegoStanu.NazwyObszarówWłączanychPoRozpoczęciu)
                 {                    
-                    // Nothing is enabled on entry to Zakończony, while the disable list below
+                    // Nothing is enabled on entry to PrzedłużonaAkcjaPoReakcji, while the disable list below
                     // still runs in that state.
                     if (nazwaObszaruWłączanego == null || nowyStan == StanObszaru.PrzedłużonaAkcjaPoReakcji) continue;
                     if (!BieżącaScena.Obszary.ContainsKey(nazwaObszaruWłączanego)) throw new GCAFException("Obszar '" + nazwaObszaruWłączanego + "' wskazany do włączenia w obszarze '" + obszar.NazwaObszaru + "' nie istnieje w scenie o nazwie '" + BieżącaScena.Nazwa + "'");
@@ -288,8 +288,8 @@ namespace BrivaRix.Eyetracking.GCAF.Model
             if (nazwyObszarówWłączanychPoZakończeniuBieżącegoStanu.ContainsKey(obszar.Nazwa))
             {
 
-                // Deferred lists are released on every transition except WTrakcieReakcji to
-                // Zakończony. For example, Aktywny to WTrakcieReakcji enables what the area queued
+                // Deferred lists are released on every transition except Reakcja to
+                // PrzedłużonaAkcjaPoReakcji. For example, Aktywny to Reakcja enables what the area queued
                 // while it was Aktywny.
                 if (poprzedniStan == StanObszaru.Nieaktywny || poprzedniStan == StanObszaru.Aktywny 
                     || (poprzedniStan == StanObszaru.Reakcja && nowyStan != StanObszaru.PrzedłużonaAkcjaPoReakcji) || poprzedniStan == StanObszaru.PrzedłużonaAkcjaPoReakcji)
@@ -382,7 +382,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
             }
 
             // A deferred scene change waits until the reaction ends and the area returns to
-            // Normalny. This check reads TypReakcji, not the current state's TypAkcji.
+            // Nieaktywny. This check reads TypReakcji, not the current state's TypAkcji.
             if (nowyStan == StanObszaru.Nieaktywny && poprzedniStan == StanObszaru.Reakcja 
                 && obszar.TypReakcji == TypAkcji.PrzejścieDoSceny 
                 && obszar.OdłóżPrzejścieDoScenyDoZakończeniaReakcji)
@@ -399,8 +399,8 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 
             ZmianaStanuObszaruEventArgs zmianaObszaru = new ZmianaStanuObszaruEventArgs() { Obszar = obszar, BieżącaScena = bieżącaScena, PoprzedniStan = poprzedniStan, NowyStan = nowyStan, PołożenieWirtualnegoKursora = położenieWirtualnegoKursora };
 
-            // More than one hook can fire for a single transition. For example, WTrakcieReakcji to
-            // Normalny fires PoZakończeniuReakcji, then PoPowrocieDoStanuNormalnego, then
+            // More than one hook can fire for a single transition. For example, Reakcja to
+            // Nieaktywny fires PoZakończeniuReakcji, then PoPowrocieDoStanuNormalnego, then
             // PoZmianieStanu.
             if (poprzedniStan == StanObszaru.Nieaktywny && nowyStan == StanObszaru.Aktywny && mms.PoAktywacji != null)
             {
