@@ -36,7 +36,8 @@ namespace GCAF.Tests
     <reakcja typAkcji=""PrzejścieDoSceny"" nazwaDocelowejSceny=""s2"" />
   </obszar>
 </scena>
-<scena nazwa=""s2""><obszar nazwa=""b"" położenieŚrodkaX=""10"" położenieŚrodkaY=""20"" rozmiarX=""6"" rozmiarY=""8"" /></scena>");
+<scena nazwa=""s2""><obszar nazwa=""b"" położenieŚrodkaX=""10"" położenieŚrodkaY=""20"" rozmiarX=""6"" rozmiarY=""8"" />
+  <odtwarzacz nazwa=""o"" ścieżka=""d.wav"" położenieŚrodkaX=""50%"" położenieŚrodkaY=""50%"" rozmiarX=""10"" rozmiarY=""10"" włączony=""nie"" /></scena>");
             string angielski = Path.Combine(Pliki.NowyKatalog(), "en.giml");
             File.WriteAllText(angielski, @"<settings language=""en"">
 <scenes originalScreenSizeX=""800"" originalScreenSizeY=""600"" nameOfDefaultScene=""s1"">
@@ -45,12 +46,14 @@ namespace GCAF.Tests
     <reaction actionType=""TransitionToScene"" nameOfTargetScene=""s2"" />
   </region>
 </scene>
-<scene name=""s2""><region name=""b"" locationOfCenterX=""10"" locationOfCenterY=""20"" sizeX=""6"" sizeY=""8"" /></scene>
+<scene name=""s2""><region name=""b"" locationOfCenterX=""10"" locationOfCenterY=""20"" sizeX=""6"" sizeY=""8"" />
+  <player name=""o"" path=""d.wav"" locationOfCenterX=""50%"" locationOfCenterY=""50%"" sizeX=""10"" sizeY=""10"" enabled=""no"" /></scene>
 </scenes></settings>");
             Sceny pl = Wczytaj(polski), en = Wczytaj(angielski);
             Assert.Equal("s1", en.NazwaScenyDomyślnej);
             Assert.Equal(Opis(pl), Opis(en));
             Assert.Contains("aKształtElipsy{X=75,Y=180,Width=50,Height=40}FalsePrzejścieDoScenyUpłynięcieCzasu", Opis(pl));
+            Assert.Contains("oKształtProstokąta{X=395,Y=295,Width=10,Height=10}False|", Opis(pl) + "|");
         }
 
         [Fact]
@@ -90,10 +93,10 @@ namespace GCAF.Tests
         }
 
         [Fact]
-        public void SceneFromTemplateKeepsEnablingDelays()
+        public void SceneFromTemplateKeepsEnablingAndDisablingDelays()
         {
             Sceny sceny = Wczytaj(Pliki.Giml("", @"
-<scena nazwa=""s1""><obszar nazwa=""a"" położenieŚrodkaX=""10"" położenieŚrodkaY=""10"" rozmiarX=""10"" rozmiarY=""10"" opóźnienieWłączenia=""500"" /></scena>
+<scena nazwa=""s1""><obszar nazwa=""a"" położenieŚrodkaX=""10"" położenieŚrodkaY=""10"" rozmiarX=""10"" rozmiarY=""10"" opóźnienieWłączenia=""500"" opóźnienieWyłączenia=""300"" /></scena>
 <scena nazwa=""s2"" scenaWzorcowa=""s1"" kolorTła=""Red"" />"));
             ObszarBazowy kopia = sceny["s2"].Obszary["a"];
             Assert.Equal("Red", sceny["s2"].KolorTła.NazwaKoloru);
@@ -102,6 +105,10 @@ namespace GCAF.Tests
             Assert.False(kopia.Włączony);
             kopia.ObsługaWłączania(teraz + Stałe.Milisekundy2Ticks(700));
             Assert.True(kopia.Włączony);
+            kopia.ObsługaWyłączania(teraz + Stałe.Milisekundy2Ticks(900));
+            Assert.True(kopia.Włączony);
+            kopia.ObsługaWyłączania(teraz + Stałe.Milisekundy2Ticks(1100));
+            Assert.False(kopia.Włączony);
         }
 
         [Theory]
