@@ -38,11 +38,6 @@ namespace BrivaRix.Geometry
 		{
 			return X * 397 ^ Y;
 		}
-
-		public override string ToString()
-		{
-			return "(" + X + "," + Y + ")";
-		}
 	}
 
 	/// <summary>

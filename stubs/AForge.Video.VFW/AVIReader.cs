@@ -10,7 +10,7 @@ using System.Text;
 
 namespace AForge.Video.VFW
 {
-    public class AVIReader : IDisposable
+    public class AVIReader
     {
         private byte[] dane;
         private List<int> początkiRamek = new List<int>();
@@ -79,11 +79,6 @@ namespace AForge.Video.VFW
             dane = null;
             początkiRamek.Clear();
             position = 0;
-        }
-
-        public void Dispose()
-        {
-            Close();
         }
 
         private string FourCC(int offset)
