@@ -41,17 +41,19 @@ namespace GCAF.Tests
             return "<obszar nazwa=\"" + nazwa + "\" położenieŚrodkaX=\"" + x + "\" położenieŚrodkaY=\"" + y + "\" rozmiarX=\"100\" rozmiarY=\"100\" " + atrybuty + ">" + stany + "</obszar>";
         }
 
-        /// <summary>Holds the gaze at (x, y), updating the screen every 10 ms, for the given time.</summary>
+        /// <summary>Holds the gaze at (x, y), updating the screen every 10 ms, for the given time and at least
+        /// milisekundy / 10 times, however busy the machine is.</summary>
         public void Patrz(int x, int y, int milisekundy)
         {
             Ekran.PołożenieWirtualnegoKursora = new Point(x, y);
             DateTime koniec = DateTime.Now.AddMilliseconds(milisekundy);
+            int aktualizacje = 0;
             do
             {
                 Ekran.AktualizujEkran();
                 Thread.Sleep(10);
             }
-            while (DateTime.Now < koniec);
+            while (++aktualizacje < milisekundy / 10 || DateTime.Now < koniec);
         }
 
         public Obszar this[string nazwa]
