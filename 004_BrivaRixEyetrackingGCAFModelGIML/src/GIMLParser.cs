@@ -1087,13 +1087,14 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
         }
 
         /// <summary>
-        /// This convenience overload loads only the scene structure. Because the parameters,
-        /// handler, images, sounds and lists are all null, no resource sections are loaded.
+        /// This convenience overload loads the scene structure and the file's lists, which list
+        /// values read. Because the parameters, handler, images and sounds are null, no other
+        /// resource sections are loaded.
         /// </summary>
         public static Sceny WczytajScenyZPlikuKonfiguracyjego(string nazwaPliku, KodJęzyka domyślnyKodJęzyka)
         {
             var bibliotekaZdarzeńZewnętrznych = new BibliotekaZdarzeńZewnętrznych();
-            return WczytajScenyZPlikuKonfiguracyjego(nazwaPliku, domyślnyKodJęzyka, null, null, null, null, null, ref bibliotekaZdarzeńZewnętrznych);
+            return WczytajScenyZPlikuKonfiguracyjego(nazwaPliku, domyślnyKodJęzyka, null, null, null, null, new ListyWartości(), ref bibliotekaZdarzeńZewnętrznych);
         }
     }
 }

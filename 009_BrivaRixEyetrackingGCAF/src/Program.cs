@@ -14,7 +14,7 @@ namespace BrivaRix.Eyetracking.GCAF
       {
          Ustawienia ustawienia = new Ustawienia();
          Application.EnableVisualStyles();
-         Application.Run(new DrzewoScenForm(args[0], (KodJęzyka)ustawienia.językGiml, ustawienia.kodJęzykaInterfejsu));
+         new DrzewoScenForm(args[0], (KodJęzyka)ustawienia.językGiml, ustawienia.kodJęzykaInterfejsu).ShowDialog();
       }
    }
 }

@@ -93,6 +93,18 @@ namespace GCAF.Tests
         }
 
         [Fact]
+        public void ProgramsAoiExportReadsListValues()
+        {
+            // The scene tree window's load: the two-argument overload, which gets no lists from its caller.
+            string plik = Pliki.Giml(@"<listy><lista nazwa=""xs"" typElementów=""LiczbyCałkowite"" wartości=""111;222"" losowanie=""Kolejno"" /></listy>",
+                @"<scena nazwa=""s1""><obszar nazwa=""k"" położenieŚrodkaX=""%xs%"" położenieŚrodkaY=""50%"" rozmiarX=""80"" rozmiarY=""80"" /></scena>");
+            string aoi = Path.ChangeExtension(plik, ".xml");
+            Assert.True(GIMLParser.WczytajScenyZPlikuKonfiguracyjego(plik, KodJęzyka.Brak)["s1"].ZapiszAoiDoPlikuXml(aoi));
+            Assert.Equal(new[] { 71, 260, 151, 340 }, System.Xml.Linq.XDocument.Load(aoi).Root.Element("DynamicAOI").Element("Points")
+                .Elements().SelectMany(p => new[] { (int)p.Element("X"), (int)p.Element("Y") }));
+        }
+
+        [Fact]
         public void SceneFromTemplateKeepsEnablingAndDisablingDelays()
         {
             Sceny sceny = Wczytaj(Pliki.Giml("", @"
