@@ -51,6 +51,14 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 		}
 
 		/// <summary>
+		/// Kopia kształtu z własnym przesunięciem i animacją.
+		/// </summary>
+		public Kształt Klonuj()
+		{
+			return (Kształt)MemberwiseClone();
+		}
+
+		/// <summary>
 		/// Bieżący środek kształtu.
 		/// </summary>
 		public Point Środek

@@ -372,12 +372,12 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 		/// Konstruktor kopiujący
 		/// </summary>
 		/// <param name="obszarWzorcowy">obszar wzorcowy</param>
-		public Obszar(string nazwaObszaru, Obszar obszarWzorcowy) : base(nazwaObszaru, obszarWzorcowy.Kształt, obszarWzorcowy.parametry, Stałe.Ticks2Milisekundy(obszarWzorcowy.opóźnienieWłączeniaTicks), Stałe.Ticks2Milisekundy(obszarWzorcowy.opóźnienieZaprogramowanegoWyłączeniaTicks))
+		public Obszar(string nazwaObszaru, Obszar obszarWzorcowy) : base(nazwaObszaru, obszarWzorcowy.Kształt.Klonuj(), obszarWzorcowy.parametry, Stałe.Ticks2Milisekundy(obszarWzorcowy.opóźnienieWłączeniaTicks), Stałe.Ticks2Milisekundy(obszarWzorcowy.opóźnienieZaprogramowanegoWyłączeniaTicks))
 		{
-			// The state descriptions are cloned, so activating the copy does not change the
-			// template's flags.
+			// The shapes and state descriptions are cloned, so moving or activating the copy does
+			// not change the template.
 			this.nazwaObszaru = obszarWzorcowy.nazwaObszaru;
-			this.kształtRysunku = obszarWzorcowy.kształtRysunku;
+			this.kształtRysunku = (KształtProstokąta)obszarWzorcowy.kształtRysunku.Klonuj();
 		    this.nieaktywny = obszarWzorcowy.nieaktywny.Klonuj();
 		    this.aktywacja = obszarWzorcowy.aktywacja.Klonuj();
 		    this.reakcja = obszarWzorcowy.reakcja.Klonuj();
@@ -394,9 +394,9 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 			PrzesunięciePaskaAktywacji = obszarWzorcowy.PrzesunięciePaskaAktywacji;
 			// Subscribers of the template also receive state changes of the copy.
 			this.ZmianaStanu = obszarWzorcowy.ZmianaStanu;
-			// The copy takes the template's pending enable flag and processes switching on at the
+			// The copy is enabled when the template is enabled or about to be, switching on at the
 			// current time.
-			this.Włączony = obszarWzorcowy.czyWłączyć;
+			this.Włączony = obszarWzorcowy.CzyWłączonyLubWłączany;
             this.ObsługaWłączania(DateTime.Now.Ticks);
 		}
 		/// <summary>

@@ -47,6 +47,18 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 			this.LiczbaPowtórzeń = liczbaPowtórzeń;
 			this.Głośność = głośność;
 		}
+		/// <summary>
+		/// Kopia odtwarzacza z własnym kształtem i stanem włączenia
+		/// </summary>
+		public Odtwarzacz Klonuj()
+		{
+			return new Odtwarzacz(nazwaObszaru, (KształtProstokąta)kształt.Klonuj(), Ścieżka, CzyAutomatycznieOdtwarzać, WyłączPoZakończeniuOdtwarzania, LiczbaPowtórzeń, Głośność,
+				parametry, Stałe.Ticks2Milisekundy(opóźnienieWłączeniaTicks), Stałe.Ticks2Milisekundy(opóźnienieZaprogramowanegoWyłączeniaTicks))
+			{
+				Włączony = CzyWłączonyLubWłączany,
+				ResetujPoWłączeniu = ResetujPoWłączeniu
+			};
+		}
 		#endregion
 	}
 }

@@ -61,19 +61,21 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 			this.KolorZaczernienia = scenaWzorcowa.KolorZaczernienia;
 			this.NazwyMetodZdarzeniowychSceny = scenaWzorcowa.NazwyMetodZdarzeniowychSceny;
 			this.BlokowanieObszarówPrzyZaczernieniu = scenaWzorcowa.BlokowanieObszarówPrzyZaczernieniu;
+			this.ListaObszarówDoWyłączenia = scenaWzorcowa.ListaObszarówDoWyłączenia;
 			this.NazwaObszaruWłączanegoPoWyłączeniuWszystkichObszarów = scenaWzorcowa.NazwaObszaruWłączanegoPoWyłączeniuWszystkichObszarów;
 			this.Latarka = scenaWzorcowa.Latarka;
 			this.PromieńLatarki = scenaWzorcowa.PromieńLatarki;
 			this.NazwyListPrzełączanePrzyWejściu = scenaWzorcowa.NazwyListPrzełączanePrzyWejściu;
 			this.NazwaObszaruWłączanegoPoZakończeniuListy = scenaWzorcowa.NazwaObszaruWłączanegoPoZakończeniuListy;
 			this.ResetujPoWejściu = scenaWzorcowa.ResetujPoWejściu;
-			// The foreach casts every value to Obszar, so the template scene must hold only Obszar
-			// instances, or an InvalidCastException is thrown. Each area is cloned, while array
-			// properties such as NazwyListPrzełączanePrzyWejściu keep referring to the template's
-			// array instance.
-			foreach (Obszar obszar in scenaWzorcowa.Obszary.Values)
+			// Each area and player is cloned, while array properties such as
+			// NazwyListPrzełączanePrzyWejściu keep referring to the template's array instance.
+			foreach (ObszarBazowy obszar in scenaWzorcowa.Obszary.Values)
 			{
-				this.DodajObszar(obszar.Klonuj());
+				if (obszar is Obszar)
+					this.DodajObszar(((Obszar)obszar).Klonuj());
+				else
+					this.DodajObszar(((Odtwarzacz)obszar).Klonuj());
 			}
 		}
 
@@ -238,9 +240,8 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 				// skipped.
 				if (this.StopieńZaczernienia > 0)
 				{
-					// Values are cast to Obszar here as well, so every stored area must be an
-					// Obszar for this getter to succeed.
-					foreach (Obszar obszar in this.obszary.Values)
+					// Only Obszar areas can darken the scene; players are skipped.
+					foreach (Obszar obszar in this.obszary.Values.OfType<Obszar>())
 					{
 						if (obszar.MożeAktywowaćZaczernienie)
 						{
@@ -378,6 +379,9 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 					}
 				}
 				this.obszary.Remove(obszar.Nazwa);
+				// The old area's reset state goes with it; the replacement's is recorded anew.
+				this.obszaryWłączanePrzyResetowaniuSceny.Remove(obszar.Nazwa);
+				this.obszaryWyłączanePrzyResetowaniuSceny.Remove(obszar.Nazwa);
 			}
 			this.DodajObszar(obszar);
 		}

@@ -123,6 +123,41 @@ namespace GCAF.Tests
             Assert.False(kopia.Włączony);
         }
 
+        [Fact]
+        public void SceneFromTemplateCopiesPlayersSettingsAndAreas()
+        {
+            Sceny sceny = Wczytaj(Pliki.Giml("", @"
+<scena nazwa=""s1"" stopieńZaczernienia=""50"" listaObszarówDoWyłączenia=""a"">
+  <obszar nazwa=""a"" położenieŚrodkaX=""100"" położenieŚrodkaY=""100"" rozmiarX=""50"" rozmiarY=""50"" włączony=""nie"" />
+  <obszar nazwa=""m"" położenieŚrodkaX=""300"" położenieŚrodkaY=""100"" rozmiarX=""50"" rozmiarY=""50""><reakcja typAkcji=""Przesunięcie"" ścieżka=""100,0"" szybkość=""1000"" /></obszar>
+  <odtwarzacz nazwa=""o"" ścieżka=""d.wav"" położenieŚrodkaX=""400"" położenieŚrodkaY=""300"" rozmiarX=""10"" rozmiarY=""10"" />
+</scena>
+<scena nazwa=""s2"" scenaWzorcowa=""s1"" />
+<scena nazwa=""s3"" scenaWzorcowa=""s2""><obszar nazwa=""a"" położenieŚrodkaX=""100"" położenieŚrodkaY=""100"" rozmiarX=""50"" rozmiarY=""50"" /></scena>"));
+            // A player darkens nothing, and a derived scene has it too.
+            Assert.False(sceny["s1"].CzyZaczernienieJestAktywne);
+            Assert.True(Assert.IsType<Odtwarzacz>(sceny["s2"].Obszary["o"]).CzyWłączonyLubWłączany);
+            // Only the template's listed area counts, though the player and m are on.
+            Assert.True(sceny["s2"].CzyWszystkieObszaryWyłączone);
+
+            // An enabled area in place of the template's disabled one is enabled again by a reset.
+            long teraz = DateTime.Now.Ticks;
+            sceny["s3"].Obszary["a"].ObsługaWłączania(teraz);
+            sceny["s3"].ResetujObszary();
+            Assert.True(sceny["s3"].Obszary["a"].CzyWłączonyLubWłączany);
+
+            // A copy of a copy is on, and its movement leaves the templates' areas where they are.
+            var m = (Obszar)sceny["s3"].Obszary["m"];
+            m.ObsługaWłączania(teraz);
+            Assert.True(m.Włączony);
+            m.WymuśReakcję();
+            m.Aktualizuj(new Point(1, 1), teraz, false);
+            m.Aktualizuj(new Point(1, 1), teraz + Stałe.Milisekundy2Ticks(50), false);
+            Assert.Equal(350, m.Kształt.Środek.X);
+            Assert.Equal(300, sceny["s1"].Obszary["m"].Kształt.Środek.X);
+            Assert.Equal(300, ((Obszar)sceny["s1"].Obszary["m"]).KształtRysunku.Środek.X);
+        }
+
         [Theory]
         [InlineData("", @"<scena nazwa=""s1""><obszar nazwa=""a"" położenieŚrodkaX=""1"" położenieŚrodkaY=""1"" rozmiarX=""1"" /></scena>", "'rozmiary'")]
         [InlineData("", @"<scena nazwa=""s1""><obszar nazwa=""a"" położenieŚrodkaX=""1"" położenieŚrodkaY=""1"" rozmiarX=""1"" rozmiarY=""1"" kształt=""trójkąt"" /></scena>", "Nierozpoznany kształt")]
