@@ -60,7 +60,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
     /// <summary>
     /// Częstotliwość mrugnięć na minutę w zadanym obszarze ekranu.
     /// </summary>
-    public double CzęstotliwośćMrugnięć { get { return ((double)LiczbaMrugnięć / 60.0); } set { throw (new GCAFException("Setter is not supported")); } }
+    public double CzęstotliwośćMrugnięć { get { return ((CzasKońcowy > CzasPoczątkowy) ? (LiczbaMrugnięć * 60000.0 / (CzasKońcowy - CzasPoczątkowy)) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
 
     /// <summary>
     /// Całkowity czas wszystkich mrugnięć w zadanym obszarze ekranu.
@@ -95,7 +95,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
     /// <summary>
     /// Częstotliwość fiksacji na minutę ekranu w zadanym obszarze ekranu.
     /// </summary>
-    public double CzęstotliwośćFiksacji { get { return ((double)LiczbaFiksacji / 60.0); } set { throw (new GCAFException("Setter is not supported")); } }
+    public double CzęstotliwośćFiksacji { get { return ((CzasKońcowy > CzasPoczątkowy) ? (LiczbaFiksacji * 60000.0 / (CzasKońcowy - CzasPoczątkowy)) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
 
     /// <summary>
     /// Całkowity czas wszystkich fiksacji w zadanym obszarze ekranu.
@@ -150,7 +150,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
     /// <summary>
     /// Częstotliwość sakkad na minutę w zadanym obszarze ekranu.
     /// </summary>
-    public double CzęstotliwośćSakkad { get { return ((double)LiczbaSakkad / 60.0); } set { throw (new GCAFException("Setter is not supported")); } }
+    public double CzęstotliwośćSakkad { get { return ((CzasKońcowy > CzasPoczątkowy) ? (LiczbaSakkad * 60000.0 / (CzasKońcowy - CzasPoczątkowy)) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
 
     /// <summary>
     /// Całkowity czas wszystkich sakkad w zadanym obszarze ekranu.
@@ -213,9 +213,9 @@ namespace BrivaRix.Eyetracking.GCAF.Model
     public double MinimalnaPrędkośćSakkady { get; set; }
 
     /// <summary>
-    /// Średnia latencja sakkad w zadanym obszarze ekranu.
+    /// Średnia latencja sakkad w zadanym obszarze ekranu (od końca poprzedniej sakkady do początku następnej).
     /// </summary>
-    public double ŚredniaLatencjaSakkad { get { return ((LiczbaSakkad != 0) ? (CałkowitaLatencjaSakkadyDlaWszystkichSakkad / (double)LiczbaSakkad) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
+    public double ŚredniaLatencjaSakkad { get { return ((LiczbaSakkad > 1) ? (CałkowitaLatencjaSakkadyDlaWszystkichSakkad / (double)(LiczbaSakkad - 1)) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
 
     #endregion właściwości sakkad i latencji
 

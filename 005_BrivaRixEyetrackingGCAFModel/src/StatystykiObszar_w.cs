@@ -14,7 +14,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
     /// </summary>
     public class StatystykiObszarów
     {
-        Dictionary<string, StatystykaObszaru> statystyki = new Dictionary<string, StatystykaObszaru>();
+        Dictionary<Tuple<string, string, string>, StatystykaObszaru> statystyki = new Dictionary<Tuple<string, string, string>, StatystykaObszaru>();
 
         /// <summary>
         /// Called once per analysed eye sample. The counters only ever grow; nothing here resets or
@@ -22,10 +22,8 @@ namespace BrivaRix.Eyetracking.GCAF.Model
         /// </summary>
         public void Aktualizuj(string kodBadania, string nazwaSceny, string nazwaObszaru, RejestryZdarzeń.ZmianaPozycjiOka daneOka, AnalizaPozycjiOka.StanOka stanOka)
         {
-            // The key is scene and area joined with "_". Scene "a_b" with area "c" and scene "a"
-            // with area "b_c" produce the same key and share one entry. The study code is not part
-            // of the key, so a second study with the same names adds to the first one's entry.
-            string klucz = nazwaSceny + "_" + nazwaObszaru;
+            // The key is the study code, scene and area, so each study keeps its own entry.
+            var klucz = Tuple.Create(kodBadania, nazwaSceny, nazwaObszaru);
             StatystykaObszaru statystyka = null;
 
             if (statystyki.ContainsKey(klucz))
@@ -34,8 +32,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
             }
             else
             {
-                // Only the first call for a key stores the study code, and Impuls is copied from
-                // the area name. Later calls with a different study code do not change them.
+                // Impuls is copied from the area name.
                 statystyki.Add(klucz, new StatystykaObszaru { KodBadania = kodBadania, NazwaSceny = nazwaSceny, NazwaObszaru = nazwaObszaru, Impuls = nazwaObszaru, Temat = ""  });
                 statystyka = statystyki[klucz];
                 // The start time comes from the first sample seen for this key. The end time then
@@ -55,10 +52,8 @@ namespace BrivaRix.Eyetracking.GCAF.Model
                     statystyka.CałkowityCzasTrwaniaFiksacji += stanOka.CzasTrwaniaMilisekundy;
                     statystyka.MaksymalnyCzasTrwaniaFiksacji = stanOka.CzasTrwaniaMilisekundy > statystyka.MaksymalnyCzasTrwaniaFiksacji ? stanOka.CzasTrwaniaMilisekundy : statystyka.MaksymalnyCzasTrwaniaFiksacji;
 
-                    // Zero means "no minimum recorded yet", so the first fixation sets the minimum
-                    // directly. A later fixation of exactly 0 ms resets it, and the next fixation
-                    // then overwrites it.
-                    if (statystyka.MinimalnyCzasTrwaniaFiksacji != 0.0)
+                    // The first fixation sets the minimum directly.
+                    if (statystyka.LiczbaFiksacji > 1)
                         statystyka.MinimalnyCzasTrwaniaFiksacji = (statystyka.MinimalnyCzasTrwaniaFiksacji) > stanOka.CzasTrwaniaMilisekundy ? stanOka.CzasTrwaniaMilisekundy : statystyka.MinimalnyCzasTrwaniaFiksacji;
                     else
                         statystyka.MinimalnyCzasTrwaniaFiksacji = stanOka.CzasTrwaniaMilisekundy;
@@ -72,9 +67,8 @@ namespace BrivaRix.Eyetracking.GCAF.Model
                     statystyka.CałkowiteRozproszenieFiksacji += wartoscX + wartoscY;
                     statystyka.MaksymalneRozproszenieFiksacji = (statystyka.MaksymalneRozproszenieFiksacji) < wartoscX + wartoscY ? wartoscX + wartoscY : statystyka.MaksymalneRozproszenieFiksacji;
 
-                    // The same zero rule applies to the minimum dispersion. A fixation sample with
-                    // no movement (0 + 0) leaves the minimum at 0, so the next sample replaces it.
-                    if (statystyka.MinimalneRozproszenieFiksacji != 0.0)
+                    // The same first-fixation rule applies to the minimum dispersion.
+                    if (statystyka.LiczbaFiksacji > 1)
                         statystyka.MinimalneRozproszenieFiksacji = (statystyka.MinimalneRozproszenieFiksacji) > wartoscX + wartoscY ? wartoscX + wartoscY : statystyka.MinimalneRozproszenieFiksacji;
                     else
                         statystyka.MinimalneRozproszenieFiksacji = wartoscX + wartoscY;
@@ -84,7 +78,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
                     statystyka.CałkowityCzasTrwaniaSakkad += stanOka.CzasTrwaniaMilisekundy;
                     statystyka.MaksymalnyCzasTrwaniaSakkad = stanOka.CzasTrwaniaMilisekundy > statystyka.MaksymalnyCzasTrwaniaSakkad ? stanOka.CzasTrwaniaMilisekundy : statystyka.MaksymalnyCzasTrwaniaSakkad;
 
-                    if (statystyka.MinimalnyCzasTrwaniaSakkad != 0.0)
+                    if (statystyka.LiczbaSakkad > 1)
                         statystyka.MinimalnyCzasTrwaniaSakkad = (statystyka.MinimalnyCzasTrwaniaSakkad) > stanOka.CzasTrwaniaMilisekundy ? stanOka.CzasTrwaniaMilisekundy : statystyka.MinimalnyCzasTrwaniaSakkad;
                     else
                         statystyka.MinimalnyCzasTrwaniaSakkad = stanOka.CzasTrwaniaMilisekundy;
@@ -93,22 +87,20 @@ namespace BrivaRix.Eyetracking.GCAF.Model
                     statystyka.CałkowitaPrędkośćSakkad += daneOka.Szybkość;
                     statystyka.MaksymalnaPrędkośćSakkady = (statystyka.MaksymalnaPrędkośćSakkady) < daneOka.Szybkość ? daneOka.Szybkość : statystyka.MaksymalnaPrędkośćSakkady;
 
-                    // The same zero rule applies to the minimum speed. A saccade sample with speed
-                    // 0 gets overwritten by the next saccade's speed.
-                    if (statystyka.MinimalnaPrędkośćSakkady != 0.0)
+                    // The first saccade sets the minimum speed directly as well.
+                    if (statystyka.LiczbaSakkad > 1)
                         statystyka.MinimalnaPrędkośćSakkady = (statystyka.MinimalnaPrędkośćSakkady) > daneOka.Szybkość ? daneOka.Szybkość : statystyka.MinimalnaPrędkośćSakkady;
                     else
                         statystyka.MinimalnaPrędkośćSakkady = daneOka.Szybkość;
 
                     // Latency is the start of this saccade minus the end of the previous one in
-                    // the same area, both taken from TimeOfDay.Milliseconds, which is only the
-                    // 0–999 millisecond part of the clock time. For example, a start at
-                    // 12:00:01.050 and a previous end at 12:00:00.980 give 50 - 980 = -930. The
-                    // end value stays 0 until the first saccade in an area, so that one adds its
-                    // full millisecond part.
-                    statystyka.CałkowitaLatencjaSakkadyDlaWszystkichSakkad += (stanOka.CzasRozpoczęcia.TimeOfDay.Milliseconds - statystyka.CzasKońcaPoprzedniejSakkady);
+                    // the same area, in milliseconds of the full clock time. For example, a start at
+                    // 12:00:01.050 and a previous end at 12:00:00.980 give 70. The first saccade in
+                    // an area has no previous one, so it adds no latency.
+                    if (statystyka.LiczbaSakkad > 1)
+                        statystyka.CałkowitaLatencjaSakkadyDlaWszystkichSakkad += (Stałe.Ticks2Milisekundy(stanOka.CzasRozpoczęcia.Ticks) - statystyka.CzasKońcaPoprzedniejSakkady);
 
-                    statystyka.CzasKońcaPoprzedniejSakkady = stanOka.CzasZakończenia.TimeOfDay.Milliseconds;
+                    statystyka.CzasKońcaPoprzedniejSakkady = Stałe.Ticks2Milisekundy(stanOka.CzasZakończenia.Ticks);
 
                     break;
                 case AnalizaPozycjiOka.TypStanuOka.Mrugnięcie: //no blinks 
@@ -223,14 +215,14 @@ namespace BrivaRix.Eyetracking.GCAF.Model
             głowaDaneKolumny.Add(new string[] { "NazwaSceny", "NazwaObszaru", "Test", "Temat", "Impuls", "Czas początkowy [ms]", "Czas końcowy [ms]",
             
             /*Mrugnięcia nie występują jeśli nie znamy prędkość od razu traktujemy pozycję oka jako fiksację*/
-            "Liczba mrugnięć [count]", "Częstotliwość mrugnięć [count/s]", "Całkowity czas trwania mrugnięć [ms]", "Średni czas trwania mrugnięć [ms]", "Maksymalny czas mrugnięcia [ms]", "Minimalny czas mrugnięcia [ms]",
+            "Liczba mrugnięć [count]", "Częstotliwość mrugnięć [count/min]", "Całkowity czas trwania mrugnięć [ms]", "Średni czas trwania mrugnięć [ms]", "Maksymalny czas mrugnięcia [ms]", "Minimalny czas mrugnięcia [ms]",
             
             /*Podstawowe istotne cechy jeśli chodzi o Fiksację*/
-                "Liczba fiksacji [count]", "Częstotliwość fiksacji [count/s]", "Całkowity czas trwania fiksacji [ms]", "Średni czas trwania fiksacji [ms]", "Maksymalny czas trwania fiksacji [ms]", "Minimalny czas trwania fiksacji [ms]", 
+                "Liczba fiksacji [count]", "Częstotliwość fiksacji [count/min]", "Całkowity czas trwania fiksacji [ms]", "Średni czas trwania fiksacji [ms]", "Maksymalny czas trwania fiksacji [ms]", "Minimalny czas trwania fiksacji [ms]", 
             "Całkowite rozproszenie fiksacji [px]", "Średnie rozproszenie fiksacji [px]", "Maksymalne rozproszenie fiksacji [px]", "Minimalne rozproszenie fiksacji [px]",
             
             /*Podstawowe istotne cechy jeśli chodzi o Sakkady*/
-                "Liczba sakkad [count]", "Częstotliwość sakkad [count/s]", "Całkowity czas trwania sakkad [ms]", "Średni czas trwania sakkad [ms]", "Maksymalny czas trwania sakkad [ms]", "Minimalny czas trwania sakkad [ms]", 
+                "Liczba sakkad [count]", "Częstotliwość sakkad [count/min]", "Całkowity czas trwania sakkad [ms]", "Średni czas trwania sakkad [ms]", "Maksymalny czas trwania sakkad [ms]", "Minimalny czas trwania sakkad [ms]", 
             "Całkowita amplituda sakkad [°]", "Średnia amplituda sakkad [°]", "Maksymalna amplituda sakkady [°]", "Minimalna amplituda sakkady [°]", "Całkowita prędkość sakkad [°/s]", "Średnia prędkość sakkad [°/s]", "Maksymalna prędkość sakkady [°/s]", "Minimalna prędkość sakkady [°/s]"
             , "Średnia latenacja sakkad [ms]"});
 

@@ -87,6 +87,24 @@ namespace GCAF.Tests
             Assert.False(new RejestryZdarzeń(true, false).ZapiszStatystykiDoPliku(rdzeń, RejestryZdarzeń.FormatZapisuStatystyk.CSV));
         }
 
+        [Fact]
+        public void RatesAndSaccadeLatencyFollowTheRecordedTime()
+        {
+            // A saccade, a fixation across the full second and a saccade: 200 ms in the area.
+            var statystyki = new StatystykiObszarów();
+            var dane = new RejestryZdarzeń.ZmianaPozycjiOka { CzasOdRozpoczeciaMilisekundy = 1000 };
+            DateTime t0 = new DateTime(2026, 1, 1, 12, 0, 0, 900);
+            foreach (var (typ, od, doMs) in new[] { (AnalizaPozycjiOka.TypStanuOka.Sakada, 0, 50), (AnalizaPozycjiOka.TypStanuOka.Fiksacja, 50, 150), (AnalizaPozycjiOka.TypStanuOka.Sakada, 150, 200) })
+                statystyki.Aktualizuj("kod", "s1", "a", dane, new AnalizaPozycjiOka.StanOka { TypStanu = typ, CzasRozpoczęcia = t0.AddMilliseconds(od), CzasZakończenia = t0.AddMilliseconds(doMs) });
+            string plik = Path.Combine(Pliki.NowyKatalog(), "stat.xml");
+            Assert.True(statystyki.ZapisDoXML(plik));
+
+            var wiersz = System.Xml.Linq.XDocument.Load(plik).Root.Elements().Single();
+            Assert.Equal(600, (double)wiersz.Element("CzęstotliwośćSakkad"));
+            Assert.Equal(300, (double)wiersz.Element("CzęstotliwośćFiksacji"));
+            Assert.Equal(100, (double)wiersz.Element("ŚredniaLatencjaSakkad"));
+        }
+
         private class Urządzenie : IDataRecordingDevice
         {
             public bool Connected { get; set; }
