@@ -113,18 +113,25 @@ namespace BrivaRix.Eyetracking.GCAF.Multimedia
 
         public void OdtwarzajDźwięk(IObszar obszar)
         {
-            // Without fixed allocation a fresh WaveOut is made for each playback. With it, the one
-            // device built in the constructor is reused.
+            // Without fixed allocation a fresh WaveOut is made for each playback, and the previous
+            // one is released. With it, the one device built in the constructor is reused.
             if (!stałaAlokacjaPamięci)
             {
+                if (urządzenieWyjścioweDźwięku != null)
+                {
+                    urządzenieWyjścioweDźwięku.PlaybackStopped -= PoZakończeniuOdtwarzania;
+                    urządzenieWyjścioweDźwięku.Dispose();
+                }
                 urządzenieWyjścioweDźwięku = new WaveOut();
                 urządzenieWyjścioweDźwięku.Init(czytnikPlikówDźwiękowych);
             }
 
             this.obszar = obszar;
             bieżącaLiczbaPowtórzeń = liczbaPowtórzeń;
-            // The handler is attached on every play. It is detached on the final pass or by
-            // ZatrzymajDźwięk, so it does not stack up.
+            // The handler is attached once on every play, also when a pass left to end by
+            // ZatrzymajDźwięk still holds it. It is detached on the final pass or by ZatrzymajDźwięk.
+            urządzenieWyjścioweDźwięku.PlaybackStopped -=
+                PoZakończeniuOdtwarzania;
             urządzenieWyjścioweDźwięku.PlaybackStopped +=
                 PoZakończeniuOdtwarzania;
             urządzenieWyjścioweDźwięku.Play();
@@ -134,12 +141,15 @@ namespace BrivaRix.Eyetracking.GCAF.Multimedia
         private void PoZakończeniuOdtwarzania(
             object sender, EventArgs e)
         {
-            // With a negative counter nothing is replayed. A per-play device is dropped, so the
+            // With a negative counter nothing is replayed. A per-play device is released, so the
             // next play creates a new one.
             if (bieżącaLiczbaPowtórzeń < 0)
             {
                 if (!stałaAlokacjaPamięci)
+                {
+                    urządzenieWyjścioweDźwięku.Dispose();
                     urządzenieWyjścioweDźwięku = null;
+                }
                 return;
             }
 
@@ -173,14 +183,14 @@ namespace BrivaRix.Eyetracking.GCAF.Multimedia
                 StanOdtwarzaniaDźwięku.OczekującyNaRozpoczęcieOdtwarzania)
                 return;
 
-            urządzenieWyjścioweDźwięku.PlaybackStopped -=
-                PoZakończeniuOdtwarzania;
             bieżącaLiczbaPowtórzeń = 1;
 
-            // In this case the current pass plays to its end. Because the handler is already
-            // detached, no repeat follows.
+            // In this case the current pass plays to its end, and the handler then finishes it as
+            // the last pass: no repeat follows.
             if (poZakończeniuBieżącego) return;
 
+            urządzenieWyjścioweDźwięku.PlaybackStopped -=
+                PoZakończeniuOdtwarzania;
             urządzenieWyjścioweDźwięku.Stop();
             czytnikPlikówDźwiękowych.Position = 0;
             stanOdtwarzania =
