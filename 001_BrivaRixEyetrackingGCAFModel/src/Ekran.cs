@@ -621,8 +621,13 @@ namespace BrivaRix.Eyetracking.GCAF.Model
             bool czyBlokowane = bieżącaScena.CzyBlokadaObszarówJestAktywna;
 
 
-            foreach (var pary in bieżącaScena.Obszary)
+            Scena scenaPrzebiegu = bieżącaScena;
+            foreach (var pary in scenaPrzebiegu.Obszary)
             {
+                // A scene change made by an area's state change ends the pass: the areas of the
+                // scene left are not updated any more.
+                if (bieżącaScena != scenaPrzebiegu) break;
+
                 ObszarBazowy obszarBazowy = pary.Value;
 
                 // włączanie obszarów o określonym czasie
