@@ -63,7 +63,7 @@ namespace QuariLix.Collections
             List<TValue> listValues = new List<TValue>();
             for (int i = 0; i < Count; i++)
             {
-                if (keys[i].Equals(key))
+                if (EqualityComparer<TKey>.Default.Equals(keys[i], key))
                 {
                     listValues.Add(values[i]);
                 }
@@ -176,9 +176,8 @@ namespace QuariLix.Collections
             // going forwards would skip the element that shifts into the removed slot.
             for (int i = keys.Count -1; i >=0; i--)
             {
-                // Equals is called on the stored key, so a null key stored in the list throws
-                // here; ContainsPair uses EqualityComparer and does not.
-                if (keys[i].Equals(key))
+                // EqualityComparer, as in ContainsPair, also matches a null key stored in the list.
+                if (EqualityComparer<TKey>.Default.Equals(keys[i], key))
                 {
                     RemoveAt(i);
                 }
