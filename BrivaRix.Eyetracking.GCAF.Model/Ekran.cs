@@ -166,14 +166,14 @@ namespace BrivaRix.Eyetracking.GCAF.Model
             // scenes again is logged before this change.
             if (rejestrZdarzeń != null) rejestrZdarzeń.RejestrujZdarzenieEkranu(DateTime.Now, ustawienia.NazwaEkranu, bieżącaScena.Nazwa, "", "Scena zmieniona na " + bieżącaScena.Nazwa);
 
-            var mms = bieżącaScena.NazwyMetodZdarzeniowychSceny;
+            var nazwyMetod = bieżącaScena.NazwyMetodZdarzeniowychSceny;
 
             string poprzedniaNazwaSceny = poprzedniaScena == null ? null : poprzedniaScena.Nazwa;
             ZmianaScenyEventArgs zmianaSceny = new ZmianaScenyEventArgs() { PoprzedniaScena = poprzedniaScena, NowaScena = bieżącaScena, NazwaPoprzedniejSceny = poprzedniaNazwaSceny, NazwaNowejSceny = nazwaNowejSceny, PołożenieWirtualnegoKursora = położenieWirtualnegoKursora };
 
             // The scene hook gets the cursor position as it was at the moment of the switch, not a
             // fresh sample.
-            if (mms.PoZmianieSceny != null) zdarzeniaZewnętrzne.UruchomMetodęZdarzeniowąSceny(mms.PoZmianieSceny, zmianaSceny);
+            if (nazwyMetod.PoZmianieSceny != null) zdarzeniaZewnętrzne.UruchomMetodęZdarzeniowąSceny(nazwyMetod.PoZmianieSceny, zmianaSceny);
         }
 
         /// <summary>Wywoływane przy każdej zmianie włączenia obszaru w bieżącej scenie.</summary>
@@ -395,36 +395,36 @@ namespace BrivaRix.Eyetracking.GCAF.Model
             OnZmianaStanuObszaru(obszar, poprzedniStan, nowyStan);
 
             // wywołanie metod zdarzeniowych
-            var mms = obszar.NazwyMetodZdarzeniowychObszaru;
+            var nazwyMetod = obszar.NazwyMetodZdarzeniowychObszaru;
 
             ZmianaStanuObszaruEventArgs zmianaObszaru = new ZmianaStanuObszaruEventArgs() { Obszar = obszar, BieżącaScena = bieżącaScena, PoprzedniStan = poprzedniStan, NowyStan = nowyStan, PołożenieWirtualnegoKursora = położenieWirtualnegoKursora };
 
             // More than one hook can fire for a single transition. For example, Reakcja to
             // Nieaktywny fires PoZakończeniuReakcji, then PoPowrocieDoStanuNormalnego, then
             // PoZmianieStanu.
-            if (poprzedniStan == StanObszaru.Nieaktywny && nowyStan == StanObszaru.Aktywny && mms.PoAktywacji != null)
+            if (poprzedniStan == StanObszaru.Nieaktywny && nowyStan == StanObszaru.Aktywny && nazwyMetod.PoAktywacji != null)
             {
-                zdarzeniaZewnętrzne.UruchomMetodęZdarzeniowąObszaru(mms.PoAktywacji, zmianaObszaru);
+                zdarzeniaZewnętrzne.UruchomMetodęZdarzeniowąObszaru(nazwyMetod.PoAktywacji, zmianaObszaru);
             }
 
-            if (poprzedniStan == StanObszaru.Aktywny && nowyStan == StanObszaru.Reakcja && mms.PoRozpoczęciuReakcji != null)
+            if (poprzedniStan == StanObszaru.Aktywny && nowyStan == StanObszaru.Reakcja && nazwyMetod.PoRozpoczęciuReakcji != null)
             {  
-                zdarzeniaZewnętrzne.UruchomMetodęZdarzeniowąObszaru(mms.PoRozpoczęciuReakcji, zmianaObszaru);
+                zdarzeniaZewnętrzne.UruchomMetodęZdarzeniowąObszaru(nazwyMetod.PoRozpoczęciuReakcji, zmianaObszaru);
             }
 
-            if ((poprzedniStan == StanObszaru.Reakcja || poprzedniStan == StanObszaru.PrzedłużonaAkcjaPoReakcji) && nowyStan == StanObszaru.Nieaktywny && mms.PoZakończeniuReakcji != null)
+            if ((poprzedniStan == StanObszaru.Reakcja || poprzedniStan == StanObszaru.PrzedłużonaAkcjaPoReakcji) && nowyStan == StanObszaru.Nieaktywny && nazwyMetod.PoZakończeniuReakcji != null)
             {  
-                zdarzeniaZewnętrzne.UruchomMetodęZdarzeniowąObszaru(mms.PoZakończeniuReakcji, zmianaObszaru);
+                zdarzeniaZewnętrzne.UruchomMetodęZdarzeniowąObszaru(nazwyMetod.PoZakończeniuReakcji, zmianaObszaru);
             }
 
-            if (poprzedniStan != StanObszaru.Nieaktywny && nowyStan == StanObszaru.Nieaktywny && mms.PoPowrocieDoStanuNormalnego != null)
+            if (poprzedniStan != StanObszaru.Nieaktywny && nowyStan == StanObszaru.Nieaktywny && nazwyMetod.PoPowrocieDoStanuNormalnego != null)
             {   
-                zdarzeniaZewnętrzne.UruchomMetodęZdarzeniowąObszaru(mms.PoPowrocieDoStanuNormalnego, zmianaObszaru);
+                zdarzeniaZewnętrzne.UruchomMetodęZdarzeniowąObszaru(nazwyMetod.PoPowrocieDoStanuNormalnego, zmianaObszaru);
             }
 
-            if (mms.PoZmianieStanu != null)
+            if (nazwyMetod.PoZmianieStanu != null)
             {
-                zdarzeniaZewnętrzne.UruchomMetodęZdarzeniowąObszaru(mms.PoZmianieStanu, zmianaObszaru);
+                zdarzeniaZewnętrzne.UruchomMetodęZdarzeniowąObszaru(nazwyMetod.PoZmianieStanu, zmianaObszaru);
             }
         }
 
@@ -553,9 +553,9 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 
             // A negative delay is rejected before it is converted to ticks.
             if (ustawienia.CzasOdAktywacjiDoReakcjiMs < 0) throw new GCAFException("Niepoprawny czas od aktywacji do reakcji");
-            long czasOdPojedynczejAktywacjiDoReakcjiNTickow = Stałe.Milisekundy2Ticks(ustawienia.CzasOdAktywacjiDoReakcjiMs);
+            long czasOdAktywacjiDoReakcjiTicks = Stałe.Milisekundy2Ticks(ustawienia.CzasOdAktywacjiDoReakcjiMs);
 
-            ParametryEksperymentu parametryEksperymentu = new ParametryEksperymentu(czasOdPojedynczejAktywacjiDoReakcjiNTickow); 
+            ParametryEksperymentu parametryEksperymentu = new ParametryEksperymentu(czasOdAktywacjiDoReakcjiTicks); 
 
  
             BrivaRix.Eyetracking.GCAF.Model.ZdarzeniaZewnetrzne.BibliotekaZdarzeńZewnętrznych bibliotekaZdarzeńZewnętrznych = new BrivaRix.Eyetracking.GCAF.Model.ZdarzeniaZewnetrzne.BibliotekaZdarzeńZewnętrznych();

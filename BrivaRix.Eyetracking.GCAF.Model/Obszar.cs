@@ -613,9 +613,9 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 				{
 					if (bieżącyCzas + czasy[i] > czasOdPoczątkuReakcji)
 					{
-						double stopieńZavidenia = (czasOdPoczątkuReakcji - bieżącyCzas) / czasy[i];
-						bieżącePrzesunięcie.X += (int)(reakcja.Ścieżka[i].X * stopieńZavidenia);
-						bieżącePrzesunięcie.Y += (int)(reakcja.Ścieżka[i].Y * stopieńZavidenia);
+						double stopieńUkończeniaKroku = (czasOdPoczątkuReakcji - bieżącyCzas) / czasy[i];
+						bieżącePrzesunięcie.X += (int)(reakcja.Ścieżka[i].X * stopieńUkończeniaKroku);
+						bieżącePrzesunięcie.Y += (int)(reakcja.Ścieżka[i].Y * stopieńUkończeniaKroku);
 						break;
 					}
 					else

@@ -17,8 +17,8 @@ namespace BrivaRix.Eyetracking.GCAF.Model
         {
             try
             {
-                ArrayOfDynamicAOIClass obżar = TwórzZbiórAOIZeSceny(scena);
-                SerializujZbiórAOI(obżar, ścieżkaPlikuXML);
+                ArrayOfDynamicAOIClass zbiórAOI = TwórzZbiórAOIZeSceny(scena);
+                SerializujZbiórAOI(zbiórAOI, ścieżkaPlikuXML);
                 return true;
             }
             catch (Exception)
