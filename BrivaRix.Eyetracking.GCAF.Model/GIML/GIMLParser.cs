@@ -24,9 +24,9 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
         /// </summary>
         public static string RozpoznajNazwęAtrybutuJęzyka(XElement rootElement, KodJęzyka domyślnyKodJęzyka = KodJęzyka.Brak)
         {
-            foreach (string locale in GIMLTags.DomyślneNazwyAtrybutówJęzyka.Values.ToArray())
-                if (rootElement.AttributeValueOrDefault(locale, null) != null)
-                    return locale;
+            foreach (string nazwaAtrybutu in GIMLTags.DomyślneNazwyAtrybutówJęzyka.Values.ToArray())
+                if (rootElement.AttributeValueOrDefault(nazwaAtrybutu, null) != null)
+                    return nazwaAtrybutu;
 
             if (domyślnyKodJęzyka == KodJęzyka.Brak)
                 throw new GCAFException("The GIML language attribute name was not recognised");
@@ -42,9 +42,9 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
         {
             string nazwaAtrybutuJęzyka = RozpoznajNazwęAtrybutuJęzyka(rootElement, domyślnyKodJęzyka);
 
-            string locale = rootElement.AttributeValueOrDefault(nazwaAtrybutuJęzyka, nazwaAtrybutuJęzyka);
+            string opisJęzyka = rootElement.AttributeValueOrDefault(nazwaAtrybutuJęzyka, nazwaAtrybutuJęzyka);
             
-            return GIMLTags.RozpoznajKodJęzyka(locale, domyślnyKodJęzyka);
+            return GIMLTags.RozpoznajKodJęzyka(opisJęzyka, domyślnyKodJęzyka);
         }
 
         public static string NZ(string nazwa)
@@ -221,8 +221,8 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
 
                 if (dźwięki.ContainsKey(nazwaDźwięków)) throw new GCAFException("W zasobach jest zduplikowany film i dźwięk o nazwach '" + nazwaDźwięków + "'");
 
-                rysunki.Add(nazwaFilmu, (IRysunek)film);
-                dźwięki.Add(nazwaDźwięków, (IDźwięk)film);
+                rysunki.Add(nazwaFilmu, film);
+                dźwięki.Add(nazwaDźwięków, film);
             }
         }
 
@@ -586,9 +586,8 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
             var rozmiar = new SizeW(rozmiarX, rozmiarY);
 
             Kształt kształt;
-            string strAtbr = NA("kształt");
-            string locale = elementObszaru.AttributeValueOrDefault(strAtbr, NW("prostokąt"));
-            string wartośćAtrybutu = GIMLTags.WartośćNaPolski(locale, kodJęzyka);
+            string nazwaKształtu = elementObszaru.AttributeValueOrDefault(NA("kształt"), NW("prostokąt"));
+            string wartośćAtrybutu = GIMLTags.WartośćNaPolski(nazwaKształtu, kodJęzyka);
 
             switch (wartośćAtrybutu)
             {
@@ -821,10 +820,10 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
                 nazwyListPrzełączanychPrzyWejściu = jednaNazwaListyPrzełączanej.Split(new char[] { ';' });
 
             string nazwaObszaruWłączanegoPoZakończeniuListy = elementSceny.AttributeValueOrDefault(NA("nazwaObszaruWłączanegoPoZakończeniuListy"), null);
-            string jednaNazwaObszaruWyłączanegoPoWyłączeniuWszystkichObszarów = elementSceny.AttributeValueOrDefault(NA("listaObszarówDoWyłączenia"), null);
+            string jednaNazwaObszaruDoWyłączenia = elementSceny.AttributeValueOrDefault(NA("listaObszarówDoWyłączenia"), null);
             string[] nazwyObszarówDoWyłączenia = null;
-            if (!string.IsNullOrEmpty(jednaNazwaObszaruWyłączanegoPoWyłączeniuWszystkichObszarów))
-                nazwyObszarówDoWyłączenia = jednaNazwaObszaruWyłączanegoPoWyłączeniuWszystkichObszarów.Split(new char[] { ';' });
+            if (!string.IsNullOrEmpty(jednaNazwaObszaruDoWyłączenia))
+                nazwyObszarówDoWyłączenia = jednaNazwaObszaruDoWyłączenia.Split(new char[] { ';' });
 
 
             NazwyMetodZdarzeniowychSceny nazwyMetodZdarzeniowychSceny = new NazwyMetodZdarzeniowychSceny() { PoZmianieSceny = poZmianieSceny };
@@ -838,7 +837,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
                 Kolor kolorTłaSceny = new Kolor(kolorTła);
 
                 if (kolorZaczernienia == null) kolorZaczernienia = "Black";
-                Kolor kolorZaczerniaTłaSceny = new Kolor(kolorZaczernienia);
+                Kolor kolorZaczernieniaSceny = new Kolor(kolorZaczernienia);
                 
                 wynik = new Scena(nazwaSceny, nazwyMetodZdarzeniowychSceny)
                 {
@@ -846,7 +845,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
                     NazwaRysunkuTła=nazwaRysunkuTła,
                     NazwaDźwiękuTła=nazwaDźwiękuTła,
                     StopieńZaczernienia=stopieńZaczernienia,
-                    KolorZaczernienia = kolorZaczerniaTłaSceny,
+                    KolorZaczernienia = kolorZaczernieniaSceny,
                     BlokowanieObszarówPrzyZaczernieniu = blokowanieObszarówPrzyZaczernieniu,
                     ListaObszarówDoWyłączenia = nazwyObszarówDoWyłączenia,
                     NazwaObszaruWłączanegoPoWyłączeniuWszystkichObszarów = jednaNazwaObszaruWłączanegoPoWyłączeniuWszystkichObszarów,
@@ -935,15 +934,14 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
             XmlReaderSettings ustawieniaCzytnika = new XmlReaderSettings() { DtdProcessing = DtdProcessing.Parse, XmlResolver = null, MaxCharactersFromEntities = 10000000 };
 
             //pierwsze wczytanie pliku ustawia tylko język, całe pliku musi być wczytane później
-            XElement rajc;
+            XElement elementGłówny;
             using (Stream strumieńPliku = File.OpenRead(nazwaPliku))
             using (XmlReader czytnikPliku = XmlReader.Create(strumieńPliku, ustawieniaCzytnika))
-                rajc = XDocument.Load(czytnikPliku).Root;
-            KodJęzyka myLocale = CzytajKodJęzyka(rajc, domyślnyKodJęzyka);
+                elementGłówny = XDocument.Load(czytnikPliku).Root;
             // This static field drives NZ, NA and NW, so every later lookup depends on it. The
             // parser therefore holds global state, and two loads running at the same time would
             // interfere with each other.
-            GIMLParser.kodJęzyka = myLocale;
+            GIMLParser.kodJęzyka = CzytajKodJęzyka(elementGłówny, domyślnyKodJęzyka);
 
             int ostatnieSkanowane = 0;
 
@@ -956,30 +954,30 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
             // again, because IndexOf then returns -1 for both.
             do
             {
-                int locoPierwszeTeksty = xmlString.IndexOf(napisTekst, ostatnieSkanowane);
-                int locoPierwszeWartości = xmlString.IndexOf(napisWartość,ostatnieSkanowane);
-                if (locoPierwszeTeksty<0)
+                int indeksTekstu = xmlString.IndexOf(napisTekst, ostatnieSkanowane);
+                int indeksWartości = xmlString.IndexOf(napisWartość,ostatnieSkanowane);
+                if (indeksTekstu<0)
                 {
-                    ostatnieSkanowane = locoPierwszeWartości;
+                    ostatnieSkanowane = indeksWartości;
                 }
-                else if (locoPierwszeWartości<0)
+                else if (indeksWartości<0)
                 {
-                    ostatnieSkanowane = locoPierwszeTeksty;
+                    ostatnieSkanowane = indeksTekstu;
                 }
                 else
                 {
-                    ostatnieSkanowane = Math.Min(locoPierwszeTeksty, locoPierwszeWartości);
+                    ostatnieSkanowane = Math.Min(indeksTekstu, indeksWartości);
                 }
 
                 if (ostatnieSkanowane < 0)
                     break;
 
                 string odszukanyTam="";
-                if (ostatnieSkanowane==locoPierwszeTeksty)
+                if (ostatnieSkanowane==indeksTekstu)
                 {
                     odszukanyTam=napisTekst;
                 }
-                if (ostatnieSkanowane==locoPierwszeWartości)
+                if (ostatnieSkanowane==indeksWartości)
                 {
                     odszukanyTam=napisWartość;
                 }
@@ -991,18 +989,18 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
                 
                 // The quoted value is located by taking the first '"' after the name and the next
                 // '"' after that. Values in single quotes are not recognised here.
-                int indeksOfA = xmlString.IndexOf('"', ostatnieSkanowane);
-                int indeksOfB = xmlString.IndexOf('"', indeksOfA + 1);
-                int length = indeksOfB-indeksOfA;
+                int początekWartości = xmlString.IndexOf('"', ostatnieSkanowane);
+                int koniecWartości = xmlString.IndexOf('"', początekWartości + 1);
+                int długość = koniecWartości-początekWartości;
                 
                 if (warunekPodstawień)
                 {
                     //wywalenie z xmlString i wklejenie nieprzerobionego fragmentu
-                    xmlString=xmlString.Remove(indeksOfA,length).Insert(indeksOfA, fileRawStr.Substring(indeksOfA,length));
+                    xmlString=xmlString.Remove(początekWartości,długość).Insert(początekWartości, fileRawStr.Substring(początekWartości,długość));
                 }
                 // Scanning resumes from the closing quote. If no quote is found after a match,
                 // IndexOf returns -1 and the loop ends.
-                ostatnieSkanowane=indeksOfB;
+                ostatnieSkanowane=koniecWartości;
             }
             while (ostatnieSkanowane>=0);
 
@@ -1018,8 +1016,8 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
 
             // The language is read again from the reprocessed document, and all later parsing uses
             // this value.
-            KodJęzyka myLocale2 = CzytajKodJęzyka(docXML.Root, domyślnyKodJęzyka);
-            GIMLParser.kodJęzyka = myLocale2;
+            KodJęzyka kodJęzykaPliku = CzytajKodJęzyka(docXML.Root, domyślnyKodJęzyka);
+            GIMLParser.kodJęzyka = kodJęzykaPliku;
 
             string katalogZasobów = Path.GetDirectoryName(nazwaPliku);
             string katalogZasobów2;
@@ -1046,14 +1044,14 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
             // have been cleared and refilled, which keeps them from being wiped.
             if ((rysunki != null && dźwięki != null) && ((docXML.Root.Elements(NZ("filmy")).Count()) > 0))
             {
-                ZapełnijZasobyFilmówNaPodstawieElementuXML<FilmAForge>(docXML.Root.Element(NZ("filmy")), myLocale2, katalogZasobów2, rysunki, dźwięki);
+                ZapełnijZasobyFilmówNaPodstawieElementuXML<FilmAForge>(docXML.Root.Element(NZ("filmy")), kodJęzykaPliku, katalogZasobów2, rysunki, dźwięki);
             }
 
             if ((listy != null) && ((docXML.Root.Elements(NZ("listy"))).Count() > 0))
             {
                 //musi byc bo jak nie wyczysci to ponownie zaladuje listy wskazujace na te listy ktore juz byly i wyczyszcza sie dictionary
                 listy.Czyść();
-                ZapełnijZasobyListNaPodstawieElementuXML(docXML.Root.Element(NZ("listy")), myLocale2, katalogZasobów2, listy);
+                ZapełnijZasobyListNaPodstawieElementuXML(docXML.Root.Element(NZ("listy")), kodJęzykaPliku, katalogZasobów2, listy);
             }
 
             XElement scenyRoot = docXML.Root.Element(NZ("sceny"));
@@ -1063,7 +1061,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
                 throw new GCAFException("W pliku nie zostały zdefiniowane sceny");
 
             //uzupełniamy dodatkowe parametry i czytamy ustawienia scen
-            CzytajUstawieniaScen(scenyRoot, myLocale2, out sceny.OryginalnyRozmiarEkranu, out sceny.NazwaScenyDomyślnej, ref sceny.NazwaScenyPauzy);
+            CzytajUstawieniaScen(scenyRoot, kodJęzykaPliku, out sceny.OryginalnyRozmiarEkranu, out sceny.NazwaScenyDomyślnej, ref sceny.NazwaScenyPauzy);
 
             //pętla czytająca sceny
             foreach (XElement element in scenyRoot.Elements(NZ("scena")))
@@ -1079,7 +1077,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
                     scenaWzorcowa = sceny[nazwaScenyWzorcowej];
                 }
 
-                var scena = TwórzScenęNaPodstawieElementuXML(element, myLocale2, sceny.OryginalnyRozmiarEkranu, katalogZasobów2, parametry, listy, metodaZdarzeniowaObszaru, scenaWzorcowa);
+                var scena = TwórzScenęNaPodstawieElementuXML(element, kodJęzykaPliku, sceny.OryginalnyRozmiarEkranu, katalogZasobów2, parametry, listy, metodaZdarzeniowaObszaru, scenaWzorcowa);
                 sceny.Dodaj(scena.Nazwa, scena);
             }
 

@@ -110,7 +110,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
             // The existence check above guarantees First finds a pair. If two keys differed only
             // in case, the first in table order would win.
             var para = listaNazw.First(_para => _para.Key.ToLowerInvariant() == nazwa.ToLowerInvariant());
-            string n = para.Key;
+            string wynik = para.Key;
 
             // numerWartościZKoduJęzyka throws for unknown codes, so the result is always -1, 0, 1
             // or 2.
@@ -119,12 +119,12 @@ namespace BrivaRix.Eyetracking.GCAF.Model.GIML
             // For Pl (-1) the key itself is the result, so no array access is made.
             if (indeks >= 0)
             {
-                n = para.Value[indeks];
+                wynik = para.Value[indeks];
             }
 
             // Results are always lower-case, even though the tables hold camelCase and capitalised
             // entries. Callers compare against or write these lower-case forms.
-            return n.ToLowerInvariant();
+            return wynik.ToLowerInvariant();
         }
 
         /// <summary>
