@@ -27,17 +27,17 @@ namespace BrivaRix.Eyetracking.GCAF.Model
       // copy and a sort of all three logs.
       get
       {
-        List<Zdarzenie> lstRetVal = new List<Zdarzenie>();
+        List<Zdarzenie> wynik = new List<Zdarzenie>();
 
-        lstRetVal.AddRange(zdarzeniaAplikacji);
-        lstRetVal.AddRange(zdarzeniaEkranu);
-        lstRetVal.AddRange(zdarzeniaPozycjiOka);
+        wynik.AddRange(zdarzeniaAplikacji);
+        wynik.AddRange(zdarzeniaEkranu);
+        wynik.AddRange(zdarzeniaPozycjiOka);
         // Events compare by Czas alone, and List.Sort is not stable. Entries with equal
         // timestamps, such as an application event and a gaze sample in the same tick, may come
         // out in any order.
-        lstRetVal.Sort();
+        wynik.Sort();
 
-        return (lstRetVal);
+        return (wynik);
       } // get
     } // właściwości WszystkieZdarzenia
 
@@ -501,35 +501,32 @@ namespace BrivaRix.Eyetracking.GCAF.Model
     public bool ZapiszDoPliku(string ścieżkaPliku, FormatZapisuZdarzeń format)
     {
       // Only DoWykresów changes the output. Any other value writes the plain log.
-      bool bWDoWykresä = format == FormatZapisuZdarzeń.DoWykresów;
+      bool czyDoWykresów = format == FormatZapisuZdarzeń.DoWykresów;
 
       try
       {
         // Any existing file at this path is overwritten.
         using (StreamWriter sw = new StreamWriter(ścieżkaPliku))
         {
-          // WszystkieZdarzenia already returns a fresh sorted copy; this line copies it once more.
-          List<Zdarzenie> zdarzeńWgCzasu = WszystkieZdarzenia.ToList();
-
-          if (bWDoWykresä)
+          if (czyDoWykresów)
           {
             // The header line is prefixed with '#' so chart tools treat it as a comment.
             sw.WriteLine("#1-ticks\t2-czas od rozpoczecia[ms]\t3-czas od poprzedniego\t4-x\t5-y\t6-vx\t7-vy\t8-v");
           } // if
 
-          foreach (Zdarzenie attrZ in zdarzeńWgCzasu)
+          foreach (Zdarzenie zdarzenie in WszystkieZdarzenia)
           {
             // Przy eksporcie danych do wykresów zdarzenia wszystkie zdarzenia z wyjątkiem zmiany pozycji oka
             // nie są istotne i powinny zostać opatrzone znakiem "#", aby program do wykresów je odfiltrował
-            if (bWDoWykresä)
+            if (czyDoWykresów)
             {
-              if (attrZ is ZdarzenieAplikacji || attrZ is ZdarzenieEkranu)
+              if (zdarzenie is ZdarzenieAplikacji || zdarzenie is ZdarzenieEkranu)
                 sw.Write("#");
             } // if
 
             // Every comma becomes a dot, so culture-dependent decimal commas end up as dots. This
             // also changes commas inside descriptions and inside the "Aplikacja, " prefix.
-            sw.WriteLine(attrZ.ToString().Replace(',', '.'));
+            sw.WriteLine(zdarzenie.ToString().Replace(',', '.'));
           } // foreach
         } // using sw
 

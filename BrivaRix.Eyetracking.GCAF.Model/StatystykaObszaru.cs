@@ -70,7 +70,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
     /// <summary>
     /// Średni czas trwania mrugnięć w zadanym obszarze ekranu.
     /// </summary>
-    public double ŚredniCzasTrwaniaMrugnięć { get { return ((LiczbaMrugnięć != 0) ? (CałkowityCzasTrwaniaMrugnięć / (double)LiczbaMrugnięć) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
+    public double ŚredniCzasTrwaniaMrugnięć { get { return ((LiczbaMrugnięć != 0) ? (CałkowityCzasTrwaniaMrugnięć / LiczbaMrugnięć) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
 
     /// <summary>
     /// Maksymalny czas trwania mrugnięcia w zadanym obszarze ekranu.
@@ -105,7 +105,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
     /// <summary>
     /// Średni czas trwania fiksacji w zadanym obszarze ekranu.
     /// </summary>
-    public double ŚredniCzasTrwaniaFiksacji { get { return ((LiczbaFiksacji != 0) ? (CałkowityCzasTrwaniaFiksacji / (double)LiczbaFiksacji) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
+    public double ŚredniCzasTrwaniaFiksacji { get { return ((LiczbaFiksacji != 0) ? (CałkowityCzasTrwaniaFiksacji / LiczbaFiksacji) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
 
     /// <summary>
     /// Maksymalny czas trwania fiksacji w zadanym obszarze ekranu.
@@ -125,7 +125,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
     /// <summary>
     /// Średnie rozproszenie fiksacji w zadanym obszarze ekranu.
     /// </summary>
-    public double ŚrednieRozproszenieFiksacji { get { return ((LiczbaFiksacji != 0) ? (CałkowiteRozproszenieFiksacji / (double)LiczbaFiksacji) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
+    public double ŚrednieRozproszenieFiksacji { get { return ((LiczbaFiksacji != 0) ? (CałkowiteRozproszenieFiksacji / LiczbaFiksacji) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
     
     /// <summary>
     /// Maksymalne rozproszenie fiksacji w zadanym obszarze ekranu.
@@ -160,7 +160,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
     /// <summary>
     /// Średni czas trwania sakkad w zadanym obszarze ekranu.
     /// </summary>
-    public double ŚredniCzasTrwaniaSakkad { get { return ((LiczbaSakkad != 0) ? (CałkowityCzasTrwaniaSakkad / (double)LiczbaSakkad) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
+    public double ŚredniCzasTrwaniaSakkad { get { return ((LiczbaSakkad != 0) ? (CałkowityCzasTrwaniaSakkad / LiczbaSakkad) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
 
     /// <summary>
     /// Maksymalny czas trwania sakkad w zadanym obszarze ekranu.
@@ -180,7 +180,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
     /// <summary>
     /// Średnia amplituda sakkad w zadanym obszarze ekranu.
     /// </summary>
-    public double ŚredniaAmplitudaSakkad { get { return ((LiczbaSakkad != 0) ? (CałkowitaAmplitudaSakkad / (double)LiczbaSakkad) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
+    public double ŚredniaAmplitudaSakkad { get { return ((LiczbaSakkad != 0) ? (CałkowitaAmplitudaSakkad / LiczbaSakkad) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
 
     /// <summary>
     /// Maksymalna amplituda sakkady w zadanym obszarze ekranu.
@@ -200,7 +200,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
     /// <summary>
     /// Średnia prędkość sakkad w zadanym obszarze ekranu.
     /// </summary>
-    public double ŚredniaPrędkośćSakkad { get { return ((LiczbaSakkad != 0) ? (CałkowitaPrędkośćSakkad / (double)LiczbaSakkad) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
+    public double ŚredniaPrędkośćSakkad { get { return ((LiczbaSakkad != 0) ? (CałkowitaPrędkośćSakkad / LiczbaSakkad) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
     
     /// <summary>
     /// Maksymalna prędkość sakkady w zadanym obszarze ekranu.
@@ -215,7 +215,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
     /// <summary>
     /// Średnia latencja sakkad w zadanym obszarze ekranu (od końca poprzedniej sakkady do początku następnej).
     /// </summary>
-    public double ŚredniaLatencjaSakkad { get { return ((LiczbaSakkad > 1) ? (CałkowitaLatencjaSakkadyDlaWszystkichSakkad / (double)(LiczbaSakkad - 1)) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
+    public double ŚredniaLatencjaSakkad { get { return ((LiczbaSakkad > 1) ? (CałkowitaLatencjaSakkadyDlaWszystkichSakkad / (LiczbaSakkad - 1)) : 0.0); } set { throw (new GCAFException("Setter is not supported")); } }
 
     #endregion właściwości sakkad i latencji
 

@@ -133,22 +133,22 @@ namespace BrivaRix.Eyetracking.GCAF.Model
             "Całkowita amplituda sakkad", "Średnia amplituda sakkad", "Maksymalna amplituda sakkady", "Minimalna amplituda sakkady", "Całkowita prędkość sakkad", "Średnia prędkość sakkad", "Maksymalna prędkość sakkady", "Minimalna prędkość sakkady"
             , "Średnia latenacja sakkad"});
 
-            foreach (var zmiennaD in statystyki.Values)
+            foreach (var statystyka in statystyki.Values)
             {
                 // Values use current-culture ToString. Where the decimal separator is a comma,
                 // fields stay apart because the separator is ";". A ";" inside a scene or area
                 // name is not escaped, though, and would shift the columns.
-                głowaDaneKolumny.Add(new string[] { zmiennaD.NazwaSceny.ToString(), zmiennaD.NazwaObszaru, zmiennaD.KodBadania, zmiennaD.Temat, zmiennaD.Impuls, zmiennaD.CzasPoczątkowy.ToString(), zmiennaD.CzasKońcowy.ToString(),
+                głowaDaneKolumny.Add(new string[] { statystyka.NazwaSceny.ToString(), statystyka.NazwaObszaru, statystyka.KodBadania, statystyka.Temat, statystyka.Impuls, statystyka.CzasPoczątkowy.ToString(), statystyka.CzasKońcowy.ToString(),
                                   
                     /*Mnigniecia*/
-                                  zmiennaD.LiczbaMrugnięć.ToString(),  zmiennaD.CzęstotliwośćMrugnięć.ToString(),  zmiennaD.CałkowityCzasTrwaniaMrugnięć.ToString(), zmiennaD.ŚredniCzasTrwaniaMrugnięć.ToString(), zmiennaD.MaksymalnyCzasMrugnięcia.ToString(), zmiennaD.MinimalnyCzasMrugnięcia.ToString(),
+                                  statystyka.LiczbaMrugnięć.ToString(),  statystyka.CzęstotliwośćMrugnięć.ToString(),  statystyka.CałkowityCzasTrwaniaMrugnięć.ToString(), statystyka.ŚredniCzasTrwaniaMrugnięć.ToString(), statystyka.MaksymalnyCzasMrugnięcia.ToString(), statystyka.MinimalnyCzasMrugnięcia.ToString(),
                     /*Fiksacje*/
-                                  zmiennaD.LiczbaFiksacji.ToString(),  zmiennaD.CzęstotliwośćFiksacji.ToString(),  zmiennaD.CałkowityCzasTrwaniaFiksacji.ToString(), zmiennaD.ŚredniCzasTrwaniaFiksacji.ToString(), zmiennaD.MaksymalnyCzasTrwaniaFiksacji.ToString(),
-                                  zmiennaD.MinimalnyCzasTrwaniaFiksacji.ToString(),  zmiennaD.CałkowiteRozproszenieFiksacji.ToString(), zmiennaD.ŚrednieRozproszenieFiksacji.ToString(),  zmiennaD.MaksymalneRozproszenieFiksacji.ToString(),zmiennaD.MinimalneRozproszenieFiksacji.ToString(),
+                                  statystyka.LiczbaFiksacji.ToString(),  statystyka.CzęstotliwośćFiksacji.ToString(),  statystyka.CałkowityCzasTrwaniaFiksacji.ToString(), statystyka.ŚredniCzasTrwaniaFiksacji.ToString(), statystyka.MaksymalnyCzasTrwaniaFiksacji.ToString(),
+                                  statystyka.MinimalnyCzasTrwaniaFiksacji.ToString(),  statystyka.CałkowiteRozproszenieFiksacji.ToString(), statystyka.ŚrednieRozproszenieFiksacji.ToString(),  statystyka.MaksymalneRozproszenieFiksacji.ToString(),statystyka.MinimalneRozproszenieFiksacji.ToString(),
                     /*Sakkady*/
-                                  zmiennaD.LiczbaSakkad.ToString(),  zmiennaD.CzęstotliwośćSakkad.ToString(), zmiennaD.CałkowityCzasTrwaniaSakkad.ToString(), zmiennaD.ŚredniCzasTrwaniaSakkad.ToString(), zmiennaD.MaksymalnyCzasTrwaniaSakkad.ToString(), zmiennaD.MinimalnyCzasTrwaniaSakkad.ToString(),
-                                  zmiennaD.CałkowitaAmplitudaSakkad.ToString(),  zmiennaD.ŚredniaAmplitudaSakkad.ToString(), zmiennaD.MaksymalnaAmplitudaSakkady.ToString(), zmiennaD.MinimalnaAmplitudaSakkady.ToString(), zmiennaD.CałkowitaPrędkośćSakkad.ToString(),
-                                  zmiennaD.ŚredniaPrędkośćSakkad.ToString(),  zmiennaD.MaksymalnaPrędkośćSakkady.ToString(), zmiennaD.MinimalnaPrędkośćSakkady.ToString(), zmiennaD.ŚredniaLatencjaSakkad.ToString() });
+                                  statystyka.LiczbaSakkad.ToString(),  statystyka.CzęstotliwośćSakkad.ToString(), statystyka.CałkowityCzasTrwaniaSakkad.ToString(), statystyka.ŚredniCzasTrwaniaSakkad.ToString(), statystyka.MaksymalnyCzasTrwaniaSakkad.ToString(), statystyka.MinimalnyCzasTrwaniaSakkad.ToString(),
+                                  statystyka.CałkowitaAmplitudaSakkad.ToString(),  statystyka.ŚredniaAmplitudaSakkad.ToString(), statystyka.MaksymalnaAmplitudaSakkady.ToString(), statystyka.MinimalnaAmplitudaSakkady.ToString(), statystyka.CałkowitaPrędkośćSakkad.ToString(),
+                                  statystyka.ŚredniaPrędkośćSakkad.ToString(),  statystyka.MaksymalnaPrędkośćSakkady.ToString(), statystyka.MinimalnaPrędkośćSakkady.ToString(), statystyka.ŚredniaLatencjaSakkad.ToString() });
             }
 
             List<string[]> wszystkieKolumny = new List<string[]>();
@@ -157,21 +157,21 @@ namespace BrivaRix.Eyetracking.GCAF.Model
             // to the file.
             for (int i = 0; i < głowaDaneKolumny[0].Length; ++i)
             {
-                List<string> temp = new List<string>();
+                List<string> kolumna = new List<string>();
                 for (int j = 0; j < głowaDaneKolumny.Count; j++)
-                    temp.Add(głowaDaneKolumny[j][i]);
-                wszystkieKolumny.Add(temp.ToArray());
+                    kolumna.Add(głowaDaneKolumny[j][i]);
+                wszystkieKolumny.Add(kolumna.ToArray());
             }
 
-            List<string> cos = new List<string>();
-            foreach (string[] com in głowaDaneKolumny)
-                cos.Add(string.Join(";", com));
+            List<string> wiersze = new List<string>();
+            foreach (string[] pola in głowaDaneKolumny)
+                wiersze.Add(string.Join(";", pola));
 
             try
             {
                 // Any I/O failure is swallowed and reported only as false. A previous file at the
                 // path is overwritten.
-                System.IO.File.WriteAllLines(ścieżkaPliku, cos.ToArray(), Encoding.UTF8);
+                System.IO.File.WriteAllLines(ścieżkaPliku, wiersze.ToArray(), Encoding.UTF8);
                 return true;
             }
             catch (Exception)
@@ -226,31 +226,31 @@ namespace BrivaRix.Eyetracking.GCAF.Model
             "Całkowita amplituda sakkad [°]", "Średnia amplituda sakkad [°]", "Maksymalna amplituda sakkady [°]", "Minimalna amplituda sakkady [°]", "Całkowita prędkość sakkad [°/s]", "Średnia prędkość sakkad [°/s]", "Maksymalna prędkość sakkady [°/s]", "Minimalna prędkość sakkady [°/s]"
             , "Średnia latenacja sakkad [ms]"});
 
-            foreach (var zmiennaD in statystyki.Values)
+            foreach (var statystyka in statystyki.Values)
             {
                 // Counts are written as integers and every other value goes through two-decimal
                 // formatting.
-                głowaDaneKolumny.Add(new string[] { zmiennaD.NazwaSceny, zmiennaD.NazwaObszaru, zmiennaD.KodBadania, zmiennaD.Temat, zmiennaD.Impuls, doubleToString(zmiennaD.CzasPoczątkowy), doubleToString(zmiennaD.CzasKońcowy),
+                głowaDaneKolumny.Add(new string[] { statystyka.NazwaSceny, statystyka.NazwaObszaru, statystyka.KodBadania, statystyka.Temat, statystyka.Impuls, doubleToString(statystyka.CzasPoczątkowy), doubleToString(statystyka.CzasKońcowy),
                                   
                     /*Mnigniecia*/
-                                  zmiennaD.LiczbaMrugnięć.ToString(), doubleToString(zmiennaD.CzęstotliwośćMrugnięć), doubleToString(zmiennaD.CałkowityCzasTrwaniaMrugnięć),doubleToString(zmiennaD.ŚredniCzasTrwaniaMrugnięć),doubleToString(zmiennaD.MaksymalnyCzasMrugnięcia),doubleToString(zmiennaD.MinimalnyCzasMrugnięcia),
+                                  statystyka.LiczbaMrugnięć.ToString(), doubleToString(statystyka.CzęstotliwośćMrugnięć), doubleToString(statystyka.CałkowityCzasTrwaniaMrugnięć),doubleToString(statystyka.ŚredniCzasTrwaniaMrugnięć),doubleToString(statystyka.MaksymalnyCzasMrugnięcia),doubleToString(statystyka.MinimalnyCzasMrugnięcia),
                     /*Fiksacje*/
-                                  zmiennaD.LiczbaFiksacji.ToString(), doubleToString(zmiennaD.CzęstotliwośćFiksacji),doubleToString(zmiennaD.CałkowityCzasTrwaniaFiksacji), doubleToString(zmiennaD.ŚredniCzasTrwaniaFiksacji),doubleToString(zmiennaD.MaksymalnyCzasTrwaniaFiksacji),
-                                  doubleToString(zmiennaD.MinimalnyCzasTrwaniaFiksacji), doubleToString(zmiennaD.CałkowiteRozproszenieFiksacji),doubleToString(zmiennaD.ŚrednieRozproszenieFiksacji), doubleToString(zmiennaD.MaksymalneRozproszenieFiksacji), doubleToString(zmiennaD.MinimalneRozproszenieFiksacji),
+                                  statystyka.LiczbaFiksacji.ToString(), doubleToString(statystyka.CzęstotliwośćFiksacji),doubleToString(statystyka.CałkowityCzasTrwaniaFiksacji), doubleToString(statystyka.ŚredniCzasTrwaniaFiksacji),doubleToString(statystyka.MaksymalnyCzasTrwaniaFiksacji),
+                                  doubleToString(statystyka.MinimalnyCzasTrwaniaFiksacji), doubleToString(statystyka.CałkowiteRozproszenieFiksacji),doubleToString(statystyka.ŚrednieRozproszenieFiksacji), doubleToString(statystyka.MaksymalneRozproszenieFiksacji), doubleToString(statystyka.MinimalneRozproszenieFiksacji),
                     /*Sakkady*/
-                                  zmiennaD.LiczbaSakkad.ToString(),doubleToString(zmiennaD.CzęstotliwośćSakkad), doubleToString(zmiennaD.CałkowityCzasTrwaniaSakkad),doubleToString(zmiennaD.ŚredniCzasTrwaniaSakkad),doubleToString(zmiennaD.MaksymalnyCzasTrwaniaSakkad),doubleToString(zmiennaD.MinimalnyCzasTrwaniaSakkad),
-                                  doubleToString(zmiennaD.CałkowitaAmplitudaSakkad),doubleToString(zmiennaD.ŚredniaAmplitudaSakkad),doubleToString(zmiennaD.MaksymalnaAmplitudaSakkady),doubleToString(zmiennaD.MinimalnaAmplitudaSakkady),doubleToString(zmiennaD.CałkowitaPrędkośćSakkad),
-                                  doubleToString(zmiennaD.ŚredniaPrędkośćSakkad),doubleToString(zmiennaD.MaksymalnaPrędkośćSakkady),doubleToString(zmiennaD.MinimalnaPrędkośćSakkady),doubleToString(zmiennaD.ŚredniaLatencjaSakkad)
+                                  statystyka.LiczbaSakkad.ToString(),doubleToString(statystyka.CzęstotliwośćSakkad), doubleToString(statystyka.CałkowityCzasTrwaniaSakkad),doubleToString(statystyka.ŚredniCzasTrwaniaSakkad),doubleToString(statystyka.MaksymalnyCzasTrwaniaSakkad),doubleToString(statystyka.MinimalnyCzasTrwaniaSakkad),
+                                  doubleToString(statystyka.CałkowitaAmplitudaSakkad),doubleToString(statystyka.ŚredniaAmplitudaSakkad),doubleToString(statystyka.MaksymalnaAmplitudaSakkady),doubleToString(statystyka.MinimalnaAmplitudaSakkady),doubleToString(statystyka.CałkowitaPrędkośćSakkad),
+                                  doubleToString(statystyka.ŚredniaPrędkośćSakkad),doubleToString(statystyka.MaksymalnaPrędkośćSakkady),doubleToString(statystyka.MinimalnaPrędkośćSakkady),doubleToString(statystyka.ŚredniaLatencjaSakkad)
                               });
             }
 
-            List<string> cos = new List<string>();
-            foreach (string[] com in głowaDaneKolumny)
-                cos.Add(string.Join("\t\t", com));
+            List<string> wiersze = new List<string>();
+            foreach (string[] pola in głowaDaneKolumny)
+                wiersze.Add(string.Join("\t\t", pola));
 
             try
             {
-                System.IO.File.WriteAllLines(ścieżkaPliku, cos.ToArray(), Encoding.UTF8);
+                System.IO.File.WriteAllLines(ścieżkaPliku, wiersze.ToArray(), Encoding.UTF8);
                 return true;
             }
             catch (Exception)
