@@ -117,8 +117,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model.ZdarzeniaZewnetrzne
                     rejestryZdarzeń.RejestrujZdarzenieAplikacji("Obsługa zdarzeń: " + błąd.Message);
                 // The original exception is kept as the inner exception so its type and stack
                 // trace survive the wrapping.
-                GCAFException nowyWyjątek = new GCAFException("Obsługa zdarzeń: " + błąd.Message, błąd);
-                throw nowyWyjątek;
+                throw new GCAFException("Obsługa zdarzeń: " + błąd.Message, błąd);
             }
 
         }
@@ -159,10 +158,10 @@ namespace BrivaRix.Eyetracking.GCAF.Model.ZdarzeniaZewnetrzne
             }
             catch (Exception błąd)
             {
-                string s = "Próba wywołania metody " + nazwaMetody + ": " + błąd.Message;
+                string komunikat = "Próba wywołania metody " + nazwaMetody + ": " + błąd.Message;
                 if (rejestryZdarzeń != null)
-                    rejestryZdarzeń.RejestrujZdarzenieAplikacji(s);
-                throw new GCAFException(s, błąd);
+                    rejestryZdarzeń.RejestrujZdarzenieAplikacji(komunikat);
+                throw new GCAFException(komunikat, błąd);
             }
         }
 
