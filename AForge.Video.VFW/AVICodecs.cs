@@ -51,7 +51,7 @@ namespace AForge.Video.VFW
         {
             public List<InstalledCodecInfo> RetriveCodecs()
             {
-                int err = 0;
+                int index = 0;
                 Win32.ICINFO icinfo = new Win32.ICINFO();
                 // di is a struct reused for every entry; Add stores a copy, so later changes leave
                 // earlier items untouched.
@@ -69,14 +69,14 @@ namespace AForge.Video.VFW
 
                 ici.Add(di);
 
-                // Codecs are enumerated by index, with err as the index; it rises even when a
-                // codec fails to open, so the loop ends only when ICInfo returns false.
-                while (Win32.ICInfo(Win32.VidFOURCC.ICTYPE_VIDEO, err, ref icinfo))
+                // Codecs are enumerated by index, which rises even when a codec fails to open, so
+                // the loop ends only when ICInfo returns false.
+                while (Win32.ICInfo(Win32.VidFOURCC.ICTYPE_VIDEO, index, ref icinfo))
                 {
-                    int hWnd = Win32.ICOpen(icinfo.fccType, icinfo.fccHandler, Win32.ICMODE.ICMODE_QUERY);
-                    if (hWnd != 0)
+                    int hic = Win32.ICOpen(icinfo.fccType, icinfo.fccHandler, Win32.ICMODE.ICMODE_QUERY);
+                    if (hic != 0)
                     {
-                        Win32.ICGetInfo(hWnd, ref icinfo, Marshal.SizeOf(icinfo));
+                        Win32.ICGetInfo(hic, ref icinfo, Marshal.SizeOf(icinfo));
 
                         di.fccType = icinfo.fccType;
                         di.fccHandler = icinfo.fccHandler;
@@ -98,10 +98,10 @@ namespace AForge.Video.VFW
                         {
                             ici.Add(di);
                         }
-                        Win32.ICClose(hWnd);
+                        Win32.ICClose(hic);
                     }
 
-                    err++;
+                    index++;
                 }
                 return ici;
             }
