@@ -74,10 +74,7 @@ namespace QuariLix.Collections
 
         public KeyValuePair<TKey,TValue> ElementAt(int index)
         {
-            TKey tempKey = keys.ElementAt(index);
-            TValue tempValue = values.ElementAt(index);
-
-            return new KeyValuePair<TKey, TValue>(tempKey, tempValue);
+            return new KeyValuePair<TKey, TValue>(keys.ElementAt(index), values.ElementAt(index));
         }
 
         public Dictionary<TKey, TValue> ToDictionary()

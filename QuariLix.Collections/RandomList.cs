@@ -100,8 +100,7 @@ namespace QuariLix.Collections
                 default:
                     throw new Exception("Not recognized type of drawing");
             }
-            T value = values[lastIndex];
-            return value;
+            return values[lastIndex];
         }
     }
 }
