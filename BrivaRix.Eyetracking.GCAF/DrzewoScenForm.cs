@@ -76,12 +76,12 @@ namespace BrivaRix.Eyetracking.GCAF
                węzeł.Nodes.Add(subnode);
             }
          }
-         foreach (var element2 in element.Elements())
+         foreach (var elementPodrzędny in element.Elements())
          {
-            TreeNode subnode = TwórzWęzełDrzewaZElementuXml(element2);
+            TreeNode subnode = TwórzWęzełDrzewaZElementuXml(elementPodrzędny);
             string komentarz;
             // The check receives both parent and child, but only the child's node is coloured.
-            if (!Weryfikacja.SprawdźElement(element, element2, out komentarz))
+            if (!Weryfikacja.SprawdźElement(element, elementPodrzędny, out komentarz))
             {
                wykrytoBłąd = true;
                subnode.ForeColor = System.Drawing.Color.Red;
