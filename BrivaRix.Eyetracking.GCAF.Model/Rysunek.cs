@@ -90,7 +90,6 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 				
 				typAnimacjiObrazu = TypAnimacjiObrazu.Sekwencja;
 				string[] zsortowanePliki = System.IO.Directory.GetFiles(ścieżka, wzorzec);
-				zsortowanePliki = System.IO.Directory.GetFiles(ścieżka, wzorzec);
 				Array.Sort(zsortowanePliki);
 				// The range is clamped: a negative start becomes 0, and a negative or too large
 				// end becomes the last file. Example: 5 files with the defaults give frames 0 to

@@ -76,7 +76,7 @@ namespace BrivaRix.Eyetracking.GCAF.Model
 		{
 			// Enumeration yields KeyValuePair<string, Scena> items, not Scena objects, in
 			// dictionary order.
-			return (IEnumerator)this.sceny.GetEnumerator();
+			return this.sceny.GetEnumerator();
 		}
 
 		private Dictionary<string, Scena> sceny = new Dictionary<string,Scena>();
